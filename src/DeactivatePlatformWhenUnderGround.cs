@@ -1,0 +1,28 @@
+using UnityEngine;
+using Common.Utils;
+
+/// <summary>
+/// Hides the platform once this object drops below a point between the bottom and the centre of the
+/// platform's bounds.
+/// </summary>
+public class DeactivatePlatformWhenUnderGround : MonoBehaviour {
+
+	private MeshRenderer	platformRenderer;
+	private float			point;
+
+	public void	Init(GameObject platform)
+	{
+		this.platformRenderer = platform.GetComponent<MeshRenderer>();
+
+		Bounds		bounds = RenderersBounds.MaximumBounds(platform);
+
+		// The point sits halfway between the bottom of the bounds and their centre. For example,
+		// with min.y = 0, center.y = 2 and the platform at y = 5, point = 4.
+		point = platform.transform.position.y - ((bounds.min.y + bounds.center.y) / 2f);
+	}
+
+	private void	Update()
+	{
+		this.platformRenderer.enabled = (this.transform.position.y > point);
+	}
+}
