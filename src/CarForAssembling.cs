@@ -139,6 +139,7 @@ public class CarForAssembling : MonoBehaviour
 	[Space(10)]
 	public PartGroup[] PartGroups;
 	public CarColorVariation[] colorVariations;
+	public Sprite graphicSpriteForStates;
 
 	public GameObject CarChassis;
 	public GameObject CarCollider;

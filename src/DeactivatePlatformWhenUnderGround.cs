@@ -16,9 +16,10 @@ public class DeactivatePlatformWhenUnderGround : MonoBehaviour {
 
 		Bounds		bounds = RenderersBounds.MaximumBounds(platform);
 
-		// The point sits halfway between the bottom of the bounds and their centre. For example,
-		// with min.y = 0, center.y = 2 and the platform at y = 5, point = 4.
-		point = platform.transform.position.y - ((bounds.min.y + bounds.center.y) / 2f);
+		// The point sits halfway between the bottom of the bounds and their centre, which are
+		// offsets from the platform's position. For example, with min.y = 0, center.y = 2 and the
+		// platform at y = 5, point = 6.
+		point = platform.transform.position.y + ((bounds.min.y + bounds.center.y) / 2f);
 	}
 
 	private void	Update()

@@ -36,9 +36,9 @@ namespace Gameplay
             {
                 descriptions.AddDescription(keyToolPrice(i), i * 100);
                 descriptions.AddDescription(keyToolDeliveryTime(i), i * 30);
-                // Divides by one less than the tool count. With 5 tools, tool 1 gets 0.25 and tool
-                // 4 gets 1.0.
-                descriptions.AddDescription(keyToolDifficultyCap(i), (1.0f * i) / (upgrades.toolsDetails.Length - 1));
+                // Divides by the tool count, so the last tool reaches 1. With 5 tools, tool 1 gets
+                // 0.2 and tool 5 gets 1.0.
+                descriptions.AddDescription(keyToolDifficultyCap(i), (1.0f * i) / upgrades.toolsDetails.Length);
                 descriptions.AddDescription(keyToolGetItNowPrice(i), i * 50);
             }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PartsArrangment;
 using System.Collections.Generic;
 using Common.Utils;
 

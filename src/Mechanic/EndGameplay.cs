@@ -4,7 +4,6 @@ using States;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using MechanicMinigameData;
 
 namespace Mechanic {
     public static class EndGameplay {

@@ -131,6 +131,8 @@ namespace States
 		private void InitPartColoringShader()
 		{
 			var meshRenderer = partGO.GetComponent<MeshRenderer>();
+			// The state is reused, so the shaders of an earlier part are dropped first.
+			startShaders.Clear();
 			foreach(var material in meshRenderer.sharedMaterials)
 			{
 				startShaders.Add(material.shader);

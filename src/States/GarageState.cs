@@ -9,7 +9,7 @@ namespace States
 {
     public class GarageState : BaseUIState<GarageStateConnector>
     {
-        private GarageCamera garageCamera;
+        private Mechanic.GarageCamera garageCamera;
 
         protected override TopBarController.TopBarMode topBarMode
         {
@@ -64,7 +64,7 @@ namespace States
                 var garageConfigGo = GameObject.FindObjectOfType<GarageConfig>().gameObject;
                 GarageConfig garageConfig = garageConfigGo.GetComponent<GarageConfig>();
                 var camera = GameObject.Instantiate(GameConfig.instance.cameraPrefab);
-                garageCamera = new GarageCamera(garageConfig.cameraConfig, garageConfig.carPivot, camera.transform, connector.rotateButton);
+                garageCamera = new Mechanic.GarageCamera(garageConfig.cameraConfig, garageConfig.carPivot, camera.transform, connector.rotateButton);
 
                 // The helper is handed the renderer object above the car pivot, which is the
                 // platform it toggles.

@@ -1,5 +1,4 @@
 using System;
-using GameUI.PartInfo;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Managers.States.UI;

@@ -59,7 +59,7 @@ namespace States
         private CarForAssembling car { get { return repairCarScene.car; } }
         private Job job { get { return GlobalData.currentJob; } }
         private GarageConfig garage { get { return repairCarScene.garage; } }
-        private GarageCamera garageCamera { get { return repairCarScene.garageCamera; } set { repairCarScene.garageCamera = value; } }
+        private Mechanic.GarageCamera garageCamera { get { return repairCarScene.garageCamera; } set { repairCarScene.garageCamera = value; } }
 
         #region State Machine Implementation
         public override void StartState(StartParameter parameter)
@@ -108,7 +108,7 @@ namespace States
         {
             GameConfig config = GameConfig.instance;
             GameObject playerCameraObject = GameObject.Instantiate (config.cameraPrefab);
-            garageCamera = new GarageCamera(garage.cameraConfig, car.transform, playerCameraObject.transform, connector.dragButton);
+            garageCamera = new Mechanic.GarageCamera(garage.cameraConfig, car.transform, playerCameraObject.transform, connector.dragButton);
             
             PlayerInput input = playerCameraObject.AddComponent<PlayerInput> ();
 			input.Init (this, playerCameraObject.GetComponentInChildren<Camera>(), car);

@@ -4,7 +4,6 @@ using GameUI;
 using Gameplay;
 using UnityEngine;
 using UnityEngine.UI;
-using SkillAssessment;
 
 namespace States {
 	/// <summary>

@@ -1,6 +1,5 @@
 using Common.Managers;
 using Common.Managers.States;
-using Common.Managers.ToolsShop;
 using Gameplay;
 using GameUI;
 using Mechanic;
