@@ -1,0 +1,9 @@
+namespace Common.BehaviourTrees
+{
+    public enum Status
+    {
+        SUCCESS,
+        FAILURE,
+        RUNNING,
+    }
+}

@@ -1,0 +1,16 @@
+using Common.Managers;
+using States;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Lives in the first scene: brings in the title backdrop and shows the title.
+/// </summary>
+public class GameStart : MonoBehaviour
+{
+    private void Start()
+    {
+        SceneManager.LoadScene("Initial", LoadSceneMode.Additive);
+        Manager.Get<StateMachineManager>().SetState<TitleState>();
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for the Unity engine: meshes (vertex data kept in arrays) and mesh filters.
+namespace UnityEngine
+{
+    public class Mesh : Object
+    {
+        private Vector3[] verts = new Vector3[0];
+        private Color[] cols = new Color[0];
+        private int[] tris = new int[0];
+        internal MeshFilter owner;
+
+        public Bounds bounds { get; set; }
+
+        public int vertexCount { get { return verts.Length; } }
+
+        // Getters return copies; setting vertices recalculates the bounds and drops colours that
+        // no longer match the vertex count.
+        public Vector3[] vertices
+        {
+            get { return (Vector3[])verts.Clone(); }
+            set
+            {
+                verts = Copy(value);
+                if (cols.Length != verts.Length)
+                {
+                    cols = new Color[0];
+                }
+                RecalculateBounds();
+            }
+        }
+
+        public Color[] colors
+        {
+            get { return (Color[])cols.Clone(); }
+            set
+            {
+                if (value != null && value.Length != 0 && value.Length != verts.Length)
+                {
+                    Debug.LogError("Mesh.colors is out of bounds: the array needs one colour per vertex.");
+                    return;
+                }
+                cols = Copy(value);
+            }
+        }
+
+        public int[] triangles
+        {
+            get { return (int[])tris.Clone(); }
+            set { tris = Copy(value); }
+        }
+
+        public void RecalculateBounds()
+        {
+            if (verts.Length == 0)
+            {
+                bounds = new Bounds(Vector3.zero, Vector3.zero);
+                return;
+            }
+            Vector3 min = verts[0], max = verts[0];
+            foreach (Vector3 v in verts)
+            {
+                min = Vector3.Min(min, v);
+                max = Vector3.Max(max, v);
+            }
+            bounds = new Bounds((min + max) * 0.5f, max - min);
+        }
+
+        internal Mesh Clone()
+        {
+            Mesh m = new Mesh();
+            m.name = name + " Instance";
+            m.verts = verts;
+            m.cols = cols;
+            m.tris = tris;
+            m.bounds = bounds;
+            return m;
+        }
+
+        private static T[] Copy<T>(T[] a)
+        {
+            return a == null ? new T[0] : (T[])a.Clone();
+        }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+
+        // The first read gives this filter its own copy of the shared mesh.
+        public Mesh mesh
+        {
+            get
+            {
+                Mesh m = sharedMesh;
+                if (m == null)
+                {
+                    m = new Mesh();
+                }
+                else if (!ReferenceEquals(m.owner, this))
+                {
+                    m = m.Clone();
+                }
+                m.owner = this;
+                sharedMesh = m;
+                return m;
+            }
+            set { sharedMesh = value; }
+        }
+    }
+}
