@@ -11,6 +11,8 @@ public class GameStart : MonoBehaviour
     private void Start()
     {
         SceneManager.LoadScene("Initial", LoadSceneMode.Additive);
+        // Playtime counts from launch.
+        Manager.Get<TotalPlaytimeManager>();
         Manager.Get<StateMachineManager>().SetState<TitleState>();
     }
 }

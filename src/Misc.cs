@@ -62,7 +62,8 @@ public static class Misc
 
             for (int i = 0; i < shared.Length; i++)
             {
-                if (shared[i] != variation.materialToChange)
+                // The car's parts hold their own instances of the material by now ("X (Instance)").
+                if (shared[i] != variation.materialToChange && shared[i].name != variation.materialToChange.name + " (Instance)")
                 {
                     continue;
                 }

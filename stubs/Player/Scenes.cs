@@ -99,13 +99,11 @@ namespace Player
             return l;
         }
 
-        // Object names carry the vehicle's prefix only where two live vehicles could clash (areas,
-        // parts keep their part names: one vehicle at a time is in reach of a tap).
+        // Parts and areas are named alike on both vehicles: one vehicle at a time is in view.
         static GameObject Vehicle(string name, bool isBike)
         {
             var root = new GameObject(name);
-            var body = root.AddComponent<Rigidbody>();
-            body.mass = 1000f;
+            root.AddComponent<Rigidbody>().mass = 1000f;
             var assembling = root.AddComponent<CarForAssembling>();
             var chassis = Box(name + "Chassis", root.transform, new Vector3(0f, 0.3f, 0f), new Vector3(1.6f, 0.1f, 3.6f), bodyPaint);
             assembling.CarChassis = chassis;
@@ -189,7 +187,7 @@ namespace Player
 
         static void Set(object target, string field, object value)
         {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
         }
 
         static GameObject TestWorld()

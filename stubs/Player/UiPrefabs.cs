@@ -53,7 +53,7 @@ namespace Player
             var chain = new List<Type>();
             for (var b = t; b != null && b.Assembly == Game; b = b.BaseType) chain.Insert(0, b);
             return chain.SelectMany(b => b.GetFields(All | BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
+                .Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
         }
 
         static GameObject Build(Type t, Vector2 size, Vector3 pos)
@@ -88,11 +88,11 @@ namespace Player
                 var stem = f.Name.EndsWith("Text") ? f.Name.Substring(0, f.Name.Length - 4) : null;
                 if (stem != null && (ft == typeof(Text) || ft == typeof(TranslateText)) && (buttons.TryGetValue(stem, out button) || buttons.TryGetValue(stem + "Button", out button)))
                     value = button.gameObject.GetComponentInChildren(ft);
-                else if (ItemTypes.Contains(ft)) value = Item(ft).GetComponent(ft);
+                else if (ItemTypes.Contains(ft)) value = items[ft].GetComponent(ft);
                 else if (ft == typeof(GameObject))
                 {
                     var item = f.Name.EndsWith("Prefab") || f.Name.EndsWith("Item") ? ItemFor(c.GetType(), f.Name) : null;
-                    value = item != null ? Item(item) : Child(go, f.Name, new Vector2(600f, 400f));
+                    value = item != null ? items[item] : Child(go, f.Name, new Vector2(600f, 400f));
                     if (f.Name.EndsWith("Panel")) panels[FirstWord(f.Name)] = (GameObject)value;
                 }
                 else if (ft == typeof(Sprite)) value = Scenes.BlankSprite(f.Name);
@@ -102,19 +102,13 @@ namespace Player
                     GameObject panel;
                     value = Widget(ft == typeof(Text) && panels.TryGetValue(FirstWord(f.Name), out panel) ? panel : go, f.Name, ft);
                 }
-                else if (ft.IsClass && ft.IsSerializable && ft.Assembly == Game && !typeof(Delegate).IsAssignableFrom(ft)) value = Activator.CreateInstance(ft);
+                else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == Game && !typeof(Delegate).IsAssignableFrom(ft)) value = Activator.CreateInstance(ft);
                 if (value == null) continue;
                 f.SetValue(c, value);
                 if (value is Button) buttons[f.Name] = (Button)value;
                 string template;
                 if (value is TranslateText && templates.TryGetValue(f.Name, out template)) ((TranslateText)value).defaultText = template;
             }
-        }
-
-        static GameObject Item(Type t)
-        {
-            GameObject prefab;
-            return items.TryGetValue(t, out prefab) ? prefab : null;
         }
 
         // The row type a prefab field stands for: the element type of the connector's list of
@@ -152,7 +146,9 @@ namespace Player
             {
                 child.AddComponent<Image>();
                 var button = child.AddComponent<Button>();
-                ButtonLabel(Ui("Label", child.transform, new Vector2(600f, 80f), Vector3.zero), name);
+                // "changeGarageButton" reads "Change garage".
+                var words = System.Text.RegularExpressions.Regex.Replace(name.EndsWith("Button") ? name.Substring(0, name.Length - 6) : name, "([a-z0-9])([A-Z])", "$1 $2").ToLowerInvariant();
+                Label(Ui("Label", child.transform, new Vector2(600f, 80f), Vector3.zero), char.ToUpperInvariant(words[0]) + words.Substring(1));
                 return button;
             }
             if (ft == typeof(Text) || ft == typeof(TranslateText) || ft.Name.Contains("Text"))
@@ -174,15 +170,6 @@ namespace Player
         static void Label(GameObject go, string name)
         {
             go.AddComponent<Text>().text = name;
-            go.AddComponent<TranslateText>();
-        }
-
-        // "changeGarageButton" reads "Change garage".
-        static void ButtonLabel(GameObject go, string name)
-        {
-            if (name.EndsWith("Button") && name.Length > 6) name = name.Substring(0, name.Length - 6);
-            var words = System.Text.RegularExpressions.Regex.Replace(name, "([a-z0-9])([A-Z])", "$1 $2").ToLowerInvariant();
-            go.AddComponent<Text>().text = char.ToUpperInvariant(words[0]) + words.Substring(1);
             go.AddComponent<TranslateText>();
         }
 
