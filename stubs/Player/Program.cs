@@ -18,6 +18,7 @@ namespace Player
         {
             Host.Reset();
             Services.Ads.Reset();
+            Services.Leaderboards.Reset();
             UnityEngine.Random.InitState(seed);
             GlobalData.currentJob = null;
             GlobalData.generatedJobs = null;

@@ -1,0 +1,521 @@
+using System;
+using System.Linq;
+using Common.Managers;
+using Gameplay;
+using GameUI;
+using Mechanic;
+using States;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// One test a job of JOBS.md, played from a fresh start with the player's commands.
+public class JobTests
+{
+    [Fact]
+    public void Job01_TitleThenLoadingThenGarage()
+    {
+        G.Boot();
+        Assert.Equal("TitleState", G.Top);
+        Assert.Contains("playButton: Play", G.Run("show"));
+        Assert.NotEmpty(SceneManager.GetSceneByName("Initial").GetRootGameObjects());
+        string loading = null;
+        LevelLoader.LevelEvent += e => loading = G.Top;
+        G.Run("click play");
+        Assert.Equal("LoadLevelState", loading);
+        Assert.Equal("GarageState", G.Stack);
+        Assert.Empty(SceneManager.GetSceneByName("Initial").GetRootGameObjects());
+        Assert.True(SceneManager.GetSceneByName("Garage0").isLoaded);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job02_GarageOrbitsShowsOwnedToolsAdsAndGoesBack()
+    {
+        G.Boot();
+        GlobalData.AddPart("jack", 1);
+        G.Run("click play");
+        var tools = GameConfig.upgradesConfig.toolsDetails;
+        Assert.True(tools[0].gameObject.activeSelf);
+        Assert.False(tools[1].gameObject.activeSelf);
+        var cam = UnityEngine.Object.FindObjectOfType<DeactivatePlatformWhenUnderGround>().transform;
+        var target = GameObject.FindObjectOfType<GarageConfig>().carPivot.position + new Vector3(0f, 0.5f, 0f);
+        Assert.Equal(7f, Vector3.Distance(cam.position, target), 2); // the orbit of Garage0
+        Func<float> heading = () => cam.eulerAngles.y;
+        float h0 = heading();
+        G.Run("wait 1");
+        float turned = Mathf.DeltaAngle(h0, heading());
+        Assert.InRange(turned, 3f, 20f); // turns by itself
+        float h1 = heading();
+        G.Run("drag rotate 240 0 0.5", "wait 1");
+        Assert.True(Mathf.Abs(Mathf.DeltaAngle(h1, heading())) > 60f);
+        Assert.Equal(7f, Vector3.Distance(cam.position, target), 2);
+        Assert.True(GameObject.FindObjectOfType<GarageConfig>().carPivot.GetComponentInParent<MeshRenderer>().enabled);
+
+        Assert.Equal(0, Services.Ads.InterstitialsShown);
+        Host.RunFrame(181f); // three minutes of play in one long frame
+        G.Run("wait 0.1");
+        Assert.Equal(1, Services.Ads.InterstitialsShown);
+        G.Run("wait 1");
+        Assert.Equal(1, Services.Ads.InterstitialsShown);
+
+        G.Run("click back", "wait 0.1");
+        Assert.Equal("TitleState", G.Stack);
+        Assert.False(SceneManager.GetSceneByName("Garage0").isLoaded);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job03_JobListDetailsAcceptAndLockedJob()
+    {
+        G.Veteran();
+        G.Run("click play", "click jobs");
+        var rows = G.Run("show").Split('\n').Where(l => l.Contains(". reward")).ToList();
+        Assert.Equal(4, rows.Count);
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.Contains("reward: " + G.Job(i + 1).reward + " | timeLimit: " + Misc.TimeToString(G.Job(i + 1).timeLimitInSeconds), rows[i]);
+            Assert.Equal(i == 3, rows[i].Contains("[lockIcon]"));
+        }
+        G.Run("click button 4");
+        Assert.Equal("OrderToolState", G.Top);
+        Assert.Contains("toolName: Jack", G.Run("show"));
+
+        var job = G.Job(1);
+        G.Run("click back", "click button 1");
+        Assert.Contains("reward: " + job.reward, G.Run("show"));
+        G.Run("click accept", "wait 2");
+        Assert.Equal("RepairCarOverviewState", G.Stack);
+        Assert.Same(job, GlobalData.currentJob);
+        Assert.StartsWith("Bike", G.Car.name);
+        var broken = job.brokenCarParts[0];
+        Assert.Equal(broken.health, G.Part(broken.groupName).Health);
+        Assert.Contains("timer " + Misc.TimeToString(job.timeLimitInSeconds - 2.1f), G.Run("show"));
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job04_InspectAreaPartDetailsAndBack()
+    {
+        G.Veteran();
+        G.Accept(1);
+        var cam = Camera.main.transform;
+        G.Run("tap WheelFL", "wait 1");
+        var shown = G.Run("show");
+        Assert.Contains("parts: BrakeFL, WheelFL\n", shown.Replace("\r", ""));
+        Assert.True(Vector3.Distance(cam.position, G.Part("WheelFL").gameobject.transform.position) < 4f);
+        G.Run("tap BrakeFL");
+        Assert.Contains("partState: Front left brake ?%", G.Run("show"));
+        Assert.Equal("_X/Diffuse + Color Highlight", G.Shader("BrakeFL"));
+
+        G.Run("click jobDetails");
+        Assert.Equal("JobDetailsState", G.Top);
+        float left = GlobalData.currentJob.timeLimitInSeconds - (Time.time - GlobalData.currentJob.jobsStartTime);
+        G.Run("wait 2", "click back");
+        Assert.Equal("RepairCarOverviewState", G.Top);
+        Assert.InRange(GlobalData.currentJob.timeLimitInSeconds - (Time.time - GlobalData.currentJob.jobsStartTime), left - 0.2f, left);
+
+        G.Run("click back");
+        Assert.Contains("parts: Seat, Door, Engine", G.Run("show"));
+        Assert.DoesNotContain("partState", G.Run("show"));
+        G.Run("click back");
+        Assert.Equal("GenericPopupState", G.Top);
+        Assert.Contains("Do you want to resign?", G.Run("show"));
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job05_UnmountOpenCloseAndMountBack()
+    {
+        G.Veteran();
+        G.Accept(1);
+        G.Select("BrakeFL");
+        G.Run("click unmount");
+        Assert.Contains("warningText: Unmount front left wheel first!", G.Run("show"));
+        Assert.True(G.Part("BrakeFL").gameobject.activeSelf);
+        G.Run("tap WheelFL", "click unmount");
+        Assert.False(G.Part("WheelFL").gameobject.activeSelf);
+        G.Run("tap BrakeFL", "click unmount");
+        Assert.Contains("parts: \n", G.Run("show").Replace("\r", ""));
+        G.Run("click back");
+        Assert.True(G.Part("BrakeFL").gameobject.activeSelf);
+        G.Run("click back");
+        Assert.True(G.Part("WheelFL").gameobject.activeSelf);
+        Assert.Same(G.Part("BrakeFL").gameobject.transform, G.Part("WheelFL").gameobject.transform.parent);
+        G.Run("click back");
+
+        G.Select("Door");
+        Assert.Contains("unmountButton: Open", G.Run("show"));
+        var door = G.Part("Door");
+        G.Run("click unmount", "wait 0.5");
+        Assert.True(door.interactionMenu.Opened);
+        Assert.True(door.gameobject.activeSelf);
+        G.Run("tap Door");
+        Assert.Contains("unmountButton: Close", G.Run("show"));
+        G.Run("click back", "wait 0.5");
+        Assert.False(door.interactionMenu.Opened);
+        Assert.Equal(0f, Quaternion.Angle(door.DefaultRotation, door.gameobject.transform.localRotation), 1);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job06_AnalyseOnePartMakesItsHealthKnown()
+    {
+        G.Veteran();
+        G.Accept(1);
+        G.Select("Door");
+        Assert.Contains("partState: Door ?%", G.Run("show"));
+        G.Run("click analizeElement");
+        Assert.True(G.Part("Door").HealthKnown);
+        var shown = G.Run("show");
+        Assert.Contains("partState: Door " + G.Job(1).brokenCarParts[0].health + "%", shown);
+        Assert.Contains("analizeElementButton: Analize element [disabled]", shown);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job07_PaidAnalysisListsWeakPartsAfterAnAd()
+    {
+        G.Veteran();
+        G.Accept(1);
+        G.Run("click analize");
+        Assert.Contains("analysisButton: analysis ($600)", G.Run("show"));
+        G.Run("click analysis");
+        Assert.Equal("WatchXAdsPopUpState", G.Top);
+        G.Run("click watch");
+        Assert.Equal("AnalysisResultsState", G.Top);
+        Assert.Equal(500 + 600 - 600, GlobalData.coins);
+        Assert.True(GlobalData.currentJob.analysisDone);
+        var items = G.Screen<AnalysisResultsStateConnector>().GetComponentsInChildren<AnalysisItem>();
+        Assert.Single(items);
+        Assert.Equal("door", items[0].part.text);
+        Assert.Equal("72%", items[0].fixPercentage.text);
+        Assert.Equal(new Color(1, 1, 0, 1), items[0].fixPercentage.color);
+        G.Run("click back");
+        G.Select("Seat");
+        Assert.Contains("partState: Seat 100%", G.Run("show"));
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job08_TestDriveToTheGoalShowsResults()
+    {
+        G.Veteran();
+        G.Accept(2); // the car (job 1 is the bike)
+        G.Run("click analize", "click testDrive");
+        Assert.Equal("TestDriveState", G.Top);
+        var car = UnityEngine.Object.FindObjectsOfType<CarController>().Single(c => c.Driving);
+        Assert.Equal(GameConfig.instance.cars[GlobalData.currentCar].name + "(Clone)", car.name);
+        Assert.False(G.Car.gameObject.activeInHierarchy);
+        var start = car.transform.position;
+        G.Run("hold gasPedal 2", "drag steeringWheel 80 0 0.5");
+        Assert.True(Vector3.Distance(start, car.transform.position) > 3f);
+        Assert.Matches(@"distanceText: Distance [1-9]\d*/100", G.Run("show"));
+        G.Run("click back");
+        Assert.Contains("Are you sure you want to leave?", G.Run("show"));
+        G.Run("click left");
+        Assert.Equal("TestDriveState", G.Top);
+        for (int i = 0; i < 10 && G.Top == "TestDriveState"; i++) G.Run("hold gasPedal 2");
+        Assert.Equal("AnalysisResultsState", G.Top);
+        Assert.Contains("part: seat | fixPercentage: 69%", G.Run("show"));
+        G.Run("click back");
+        Assert.Equal("RepairCarOverviewState", G.Stack);
+        Assert.True(G.Car.gameObject.activeInHierarchy);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job09_FixAPartByScrubbingIt()
+    {
+        G.Veteran();
+        G.Accept(1);
+        G.Select("Door");
+        G.Run("click analizeElement", "click fix");
+        Assert.Equal("FixPartMinigameState", G.Top);
+        Assert.Equal(72, G.Part("Door").Health);
+        G.Scrub();
+        Assert.Contains("message: Part fixed!", G.Run("show"));
+        var door = G.Part("Door");
+        Assert.Equal(100, door.Health);
+        Assert.True(door.HealthKnown);
+        Assert.Same(door.DefaultParent, door.gameobject.transform.parent);
+        G.Run("click right");
+        Assert.Equal("SuccessState", G.Top);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job10_ReplaceAPartOrderedAndGotInstantly()
+    {
+        G.Veteran();
+        G.Accept(3); // Door at 44
+        G.Select("Door");
+        G.Run("click analizeElement", "click replace");
+        var shown = G.Run("show");
+        Assert.Contains("deliveryInfo: x0", shown);
+        Assert.Contains("useButton: Use [disabled]", shown);
+        G.Run("click order");
+        Assert.Contains("timer ", G.Run("show"));
+        G.Run("click order");
+        Assert.Equal("ReplacePartState", G.Top);
+        Assert.Equal(500 - 120, GlobalData.coins);
+        Assert.Matches(@"deliveryInfo: x0 \(delivery in 0:5\d\)", G.Run("show"));
+        G.Run("click getInstantly");
+        Assert.Equal(500 - 120 - 100, GlobalData.coins);
+        Assert.Equal(1, GlobalData.PartCount("door"));
+        Assert.False(DeliveryData.HasDelivery("door"));
+        G.Run("click use");
+        Assert.Equal(0, GlobalData.PartCount("door"));
+        Assert.Equal("SuccessState", G.Top);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job11_SuccessPaysAndScoresThenGarage()
+    {
+        var job = G.FinishToSuccess();
+        Assert.Equal("SuccessState", G.Top);
+        Assert.Equal(500 + job.reward, GlobalData.coins);
+        Assert.Equal(2, GlobalData.jobsDone);
+        Assert.Contains("description: My car works again!", G.Run("show"));
+        G.Run("click accept");
+        Assert.Equal("ScoreState", G.Top);
+        var score = G.Screen<ScoreStateConnector>();
+        Assert.Equal("+" + job.depthSummarized * 30, score.diffPoints.text);
+        int timePoints = int.Parse(score.timeLeftPoints.text);
+        Assert.InRange(timePoints, (int)job.timeLimitInSeconds - 3, (int)job.timeLimitInSeconds);
+        G.Run("wait 1.5");
+        Assert.Equal((timePoints + job.depthSummarized * 30).ToString(), score.points.GetComponent<UnityEngine.UI.Text>().text);
+        G.Run("click ok", "wait 0.1");
+        Assert.Equal("GarageState", G.Stack);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job12_RunningOutOfTimeFailsTheJob()
+    {
+        G.Veteran();
+        G.Accept(1);
+        float limit = GlobalData.currentJob.timeLimitInSeconds;
+        G.Run("wait " + (limit - 1));
+        Assert.Equal("RepairCarOverviewState", G.Top);
+        Assert.Contains("timer 0:00", G.Run("wait 0.9", "show"));
+        G.Run("wait 0.3");
+        Assert.Equal("FailureState", G.Stack);
+        Assert.Contains("description: My car is still broken", G.Run("show"));
+        G.Run("click ok", "wait 0.1");
+        Assert.Equal("GarageState", G.Stack);
+        Assert.Equal(500, GlobalData.coins);
+        Assert.Equal(1, GlobalData.jobsDone);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job13_ResignGoesBackUnpaid()
+    {
+        G.Veteran();
+        G.Accept(1);
+        G.Run("click back", "click left");
+        Assert.Equal("RepairCarOverviewState", G.Stack);
+        G.Run("click back", "click right", "wait 0.1");
+        Assert.Equal("GarageState", G.Stack);
+        Assert.Equal(500, GlobalData.coins);
+        Assert.Equal(1, GlobalData.jobsDone);
+        Assert.Null(GlobalData.generatedJobs);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job14_PartsShopOrdersWithLiveCounts()
+    {
+        G.Boot();
+        G.Run("click play", "click shop");
+        var rows = G.Run("show").Split('\n').Where(l => l.Contains(". partName")).ToList();
+        Assert.Equal(24, rows.Count);
+        Assert.All(rows.Take(4), r => Assert.EndsWith("button: Order", r.TrimEnd()));
+        Assert.All(rows.Skip(4), r => Assert.Contains("Needs upgrade [disabled]", r));
+        G.Run("click button 3");
+        Assert.Equal("OrderPartState", G.Top);
+        G.Run("click increaseQuantity", "click increaseQuantity");
+        var order = G.Run("show");
+        Assert.Contains("quantity: 3", order);
+        Assert.Contains("price: 360", order);
+        G.Run("click order");
+        Assert.Equal("PartsShopState", G.Top);
+        Assert.Equal(500 - 360, GlobalData.coins);
+        Assert.True(DeliveryData.HasDelivery("door"));
+        Assert.InRange((DeliveryData.GetNextDeliveryTime("door") - DateTime.Now).TotalSeconds, 55, 60);
+
+        DeliveryData.AddDelivery("seat", DateTime.Now.AddSeconds(-1), 2);
+        G.Run("wait 0.1");
+        Assert.Contains("1. partName: Seat | owned: owned: 2", G.Run("show"));
+
+        G.Run("click button 3");
+        for (int i = 0; i < 2; i++) G.Run("click increaseQuantity");
+        G.Run("click order");
+        Assert.Equal("WatchXAdsPopUpState", G.Top);
+        Assert.Equal(140, GlobalData.coins);
+        G.Run("click cancel", "click cancel", "click back");
+        Assert.Equal("GarageState", G.Stack);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job15_ToolsShopOrderThenGetItNow()
+    {
+        G.Boot();
+        G.Run("click play", "click tools");
+        var shown = G.Run("show");
+        Assert.Contains("1. toolName: Jack | button: Buy", shown);
+        Assert.Contains("2. toolName: Engine hoist | button: Locked [disabled]", shown);
+        G.Run("click button 1");
+        Assert.Contains("price: 100", G.Run("show"));
+        G.Run("click order");
+        Assert.Equal(400, GlobalData.coins);
+        Assert.True(DeliveryData.HasDelivery("jack"));
+        Assert.Contains("orderButton: get it now! ($50)", G.Run("show"));
+        G.Run("click order");
+        Assert.Equal(350, GlobalData.coins);
+        Assert.Equal(1, GlobalData.PartCount("jack"));
+        Assert.Equal("ToolsShopState", G.Top);
+        shown = G.Run("show");
+        Assert.Contains("1. toolName: Jack | button: Owned [disabled]", shown);
+        Assert.Contains("2. toolName: Engine hoist | button: Buy", shown);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job16_DeliveriesArriveAndToolsUnlock()
+    {
+        G.Veteran();
+        G.Run("click play", "click tools", "click button 1", "click order");
+        Assert.Equal(0, GlobalData.PartCount("jack"));
+        Assert.Equal(0.14f, GameConfig.upgradesConfig.GetMaxDifficulty(), 3);
+        DeliveryData.AddDelivery("jack", DateTime.Now.AddSeconds(-1), 1);
+        G.Run("wait 0.1");
+        Assert.Equal(1, GlobalData.PartCount("jack"));
+        Assert.Equal(1f / 3f, GameConfig.upgradesConfig.GetMaxDifficulty(), 3);
+        G.Run("click cancel", "click back", "click shop");
+        Assert.Contains("5. partName: Front left brake | owned: owned: 0 | button: Order", G.Run("show"));
+        G.Run("click back", "click jobs");
+        Assert.Equal(GameConfig.upgradesConfig.toolsDetails[1], GameConfig.upgradesConfig.GetNextToUnlockTool());
+        Assert.True(G.Job(4).brokenCarParts[0].groupName.Contains("Engine"), string.Join(",", GlobalData.generatedJobs.Select(j => j.locked + ":" + j.brokenCarParts[0].groupName)));
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job17_BuyAndChooseAGarage()
+    {
+        G.Boot();
+        G.Run("click play", "click changeGarage");
+        var shown = G.Run("show");
+        Assert.Contains("1. [owned]", shown);
+        Assert.Contains("2. price: 1000", shown);
+        G.Run("click button 2");
+        Assert.Equal("WatchXAdsPopUpState", G.Top);
+        G.Run("click watch", "click button 2", "wait 0.1");
+        Assert.Equal(500 + 600 - 1000, GlobalData.coins);
+        Assert.Equal("GarageState", G.Stack);
+        Assert.Equal(1, GlobalData.currentGarage);
+        Assert.True(SceneManager.GetSceneByName("Garage1").isLoaded);
+        Assert.False(SceneManager.GetSceneByName("Garage0").isLoaded);
+        G.Run("click changeGarage", "click button 1", "wait 0.1", "click changeGarage", "click button 2", "wait 0.1");
+        Assert.Equal(100, GlobalData.coins);
+        Assert.Equal("Garage1", SceneManager.GetActiveScene().name);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job18_LeaderboardShowsTheSavedScores()
+    {
+        G.Boot();
+        Assert.Contains("no scores", G.Printed("click play", "click leaderboards"));
+        G.FinishToSuccess();
+        G.Run("click accept");
+        var score = G.Screen<ScoreStateConnector>();
+        int sum = int.Parse(score.timeLeftPoints.text) + int.Parse(score.diffPoints.text.TrimStart('+'));
+        Assert.Contains("1. " + sum, G.Printed("click ranking"));
+        G.Run("click ok", "wait 0.1");
+        Assert.Contains("1. " + sum, G.Printed("click leaderboards"));
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job19_WatchAnAdForCoinsAndGoOn()
+    {
+        G.Boot();
+        G.Run("click play", "click shop", "click button 3");
+        GlobalData.coins = 100;
+        G.Run("click order");
+        Assert.Contains("message: Not enough coins. Watch an ad to get 600 coins?", G.Run("show"));
+        G.Run("click watch");
+        Assert.Equal(1, Services.Ads.RewardedShown);
+        Assert.Equal(700, GlobalData.coins);
+        Assert.Equal("GarageState > PartsShopState > OrderPartState", G.Stack);
+        G.Run("click order");
+        Assert.Equal(580, GlobalData.coins);
+        Assert.Equal("PartsShopState", G.Top);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job20_RateUsWhenDueThenNeverAgainOnceRated()
+    {
+        var rateUs = Manager.Get<ModelManager>().timeBasedRateUs;
+        G.FinishToSuccess();
+        G.Run("click accept", "click ok", "wait 0.1");
+        Assert.Equal("GarageState", G.Stack); // not due yet
+        G.FinishJob();
+        G.Run("click accept");
+        Host.RunFrame(600f); // ten minutes of play in one long frame
+        G.Run("click ok");
+        Assert.Equal("RateUsState", G.Top);
+        G.Run("click later", "wait 0.1");
+        Assert.Equal("GarageState", G.Stack);
+        Assert.False(rateUs.HasToShowRateReminder(1700));
+        Host.RunFrame(1200f);
+        G.FinishJob();
+        G.Run("click accept", "click ok");
+        Assert.Equal("RateUsState", G.Top);
+        G.Run("click rate", "wait 0.1");
+        Assert.StartsWith("market://", Application.lastOpenedURL);
+        Assert.Equal("GarageState", G.Stack);
+        Assert.False(rateUs.HasToShowRateReminder(100000));
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job21_TutorialJobPopupsAndPages()
+    {
+        G.Boot();
+        G.Accept(1);
+        var job = GlobalData.currentJob;
+        Assert.Equal("Seat", job.brokenCarParts.Single().groupName);
+        Assert.Contains("rear left wheel needs servicing", G.Run("show"));
+        G.Run("click right", "tap Seat", "wait 1.2");
+        Assert.Contains("Tap on each part and check its condition!", G.Run("show"));
+        G.Run("click right", "tap Seat", "click analizeElement", "click replace", "click order", "click order",
+            "click getInstantly", "click use", "click accept", "click ok");
+        Assert.Equal("TutorialSuccessState", G.Top);
+        Assert.Contains("[firstPage]", G.Run("show"));
+        G.Run("click ok");
+        Assert.Contains("[secondPage]", G.Run("show"));
+        G.Run("click buyTools", "wait 0.1");
+        Assert.Equal("GarageState > ToolsShopState", G.Stack);
+        G.NoErrors();
+    }
+
+    [Fact]
+    public void Job22_PricesComeFromTheSettingsDefaults()
+    {
+        G.Boot();
+        Assert.Contains("coins 500", G.Run("click play", "show"));
+        Assert.Contains("2. price: 1000", G.Run("click changeGarage", "show"));
+        Assert.Contains("price: 60", G.Run("click back", "click shop", "click button 1", "show"));
+        Assert.Contains("price: 100", G.Run("click cancel", "click back", "click tools", "click button 1", "show"));
+        G.Run("click back", "click back", "click jobs", "click button 1", "click accept", "click right", "click analize");
+        Assert.Contains("analysis ($600)", G.Run("show"));
+        Assert.Contains("Distance 0/100", G.Run("click testDrive", "show"));
+        G.NoErrors();
+    }
+}
