@@ -54,21 +54,14 @@ public class LoadAsync : MonoBehaviourSingleton<LoadAsync>
 
     private static void ActivateLastGarageScene()
     {
-        bool found = false;
-        Scene garage = default(Scene);
-        for (int i = 0; i < SceneManager.sceneCount; i++)
+        for (int i = SceneManager.sceneCount - 1; i >= 0; i--)
         {
             Scene scene = SceneManager.GetSceneAt(i);
             if (scene.name.StartsWith(GARAGE_SCENE_PREFIX))
             {
-                garage = scene;
-                found = true;
+                SceneManager.SetActiveScene(scene);
+                return;
             }
-        }
-
-        if (found)
-        {
-            SceneManager.SetActiveScene(garage);
         }
     }
 

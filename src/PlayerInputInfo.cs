@@ -34,17 +34,29 @@ public static class PlayerInputInfo
                 return new CurrentInputInfo(Vector3.zero, false);
             }
 
-            int finger = inputArea.fingerIds.Count > 0 ? inputArea.fingerIds[0] : -1;
-            foreach (Touch touch in Input.touches)
-            {
-                if (touch.fingerId == finger)
-                {
-                    return new CurrentInputInfo(new Vector3(touch.position.x, touch.position.y, 0f), true);
-                }
-            }
-            // A press without a touch comes from the mouse.
-            return new CurrentInputInfo(Input.mousePosition, true);
+            Vector2 position;
+            PointerPosition(inputArea.fingerIds[0], out position);
+            return new CurrentInputInfo(position, true);
         }
+    }
+
+    /// <summary>
+    /// Where a pointer that is down on an area is: its touch, or else the mouse. False when the
+    /// pointer is a touch not seen this frame (position is then the mouse's).
+    /// </summary>
+    internal static bool PointerPosition(int pointerId, out Vector2 position)
+    {
+        foreach (Touch touch in Input.touches)
+        {
+            if (touch.fingerId == pointerId)
+            {
+                position = touch.position;
+                return true;
+            }
+        }
+        // A mouse pointer has a negative id.
+        position = Input.mousePosition;
+        return pointerId < 0;
     }
 }
 

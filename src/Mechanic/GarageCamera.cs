@@ -138,7 +138,7 @@ namespace Mechanic
 
             int fingerId = dragButton.fingerIds[0];
             Vector2 position;
-            if (!FingerPosition(fingerId, out position))
+            if (!PlayerInputInfo.PointerPosition(fingerId, out position))
             {
                 // The finger was not seen this frame; the drag holds still.
                 return dragging;
@@ -151,27 +151,6 @@ namespace Mechanic
             dragFingerId = fingerId;
             lastDragPosition = position;
             return true;
-        }
-
-        private static bool FingerPosition(int fingerId, out Vector2 position)
-        {
-            foreach (Touch touch in Input.touches)
-            {
-                if (touch.fingerId == fingerId && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
-                {
-                    position = touch.position;
-                    return true;
-                }
-            }
-            // A mouse pointer has a negative id.
-            if (fingerId < 0)
-            {
-                Vector3 mouse = Input.mousePosition;
-                position = new Vector2(mouse.x, mouse.y);
-                return true;
-            }
-            position = Vector2.zero;
-            return false;
         }
     }
 }

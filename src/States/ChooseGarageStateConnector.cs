@@ -1,6 +1,5 @@
 using Common.Managers.States.UI;
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace States
@@ -15,14 +14,6 @@ namespace States
 
         public Action<int> onGarageClick;
 
-        [HideInInspector]
-        public List<GarageItem> garageItems;
-
-        private void Awake()
-        {
-            garageItems = new List<GarageItem>();
-        }
-
         public void AddGarage(int index, Sprite sprite, int price, bool owned)
         {
             GameObject itemGo = Instantiate(garageItemPrefab.gameObject, garageItemParent.transform, false);
@@ -34,8 +25,6 @@ namespace States
             item.SetOwned(owned);
 
             item.button.onClick.AddListener(() => onGarageClick(index));
-
-            garageItems.Add(item);
         }
 
         public void ClearList()
@@ -44,8 +33,6 @@ namespace States
             {
                 DestroyImmediate(garageItemParent.transform.GetChild(0).gameObject);
             }
-
-            garageItems = new List<GarageItem>();
         }
     }
 }

@@ -1,7 +1,6 @@
 using Common.Managers.States.UI;
 using Mechanic;
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace States
@@ -16,14 +15,6 @@ namespace States
 
         public Action<Job> onJobClick;
 
-        [HideInInspector]
-        public List<JobItem> jobItems;
-
-        private void Awake()
-        {
-            jobItems = new List<JobItem>();
-        }
-
         public void AddJob(Job job, string rarityText, bool locked)
         {
             GameObject itemGo = Instantiate(jobItemPrefab.gameObject, jobItemParent.transform, false);
@@ -37,8 +28,6 @@ namespace States
             item.SetLocked(locked);
 
             item.button.onClick.AddListener(() => onJobClick(job));
-
-            jobItems.Add(item);
         }
 
         public void ClearList()
@@ -48,8 +37,6 @@ namespace States
             {
                 DestroyImmediate(jobItemParent.transform.GetChild(0).gameObject);
             }
-
-            jobItems = new List<JobItem>();
         }
     }
 }

@@ -10,15 +10,13 @@ namespace Common.Managers
     /// </summary>
     public abstract class AbstractModelManager : Manager
     {
-        private List<ModelModule> modules;
-
         protected abstract int modelVersion { get; }
 
         protected abstract List<ModelModule> ConstructModelModules();
 
         protected virtual void Awake()
         {
-            modules = ConstructModelModules();
+            List<ModelModule> modules = ConstructModelModules();
 
             foreach (var module in modules)
             {

@@ -8,7 +8,7 @@ namespace Common.Utils
         /// The bounds of every renderer under go together, as offsets from go's position. With no
         /// renderer, an empty box at go's position.
         /// </summary>
-        public static Bounds MaximumBounds(this GameObject go)
+        public static Bounds MaximumBounds(GameObject go)
         {
             Renderer[] renderers = go.GetComponentsInChildren<Renderer>();
             if (renderers.Length == 0)
