@@ -18,7 +18,7 @@ namespace UnityEngine
         static readonly Assembly engine = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool worldSpace)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -42,19 +42,16 @@ namespace UnityEngine
                 var src = srcGo.transform;
                 var t = root.transform;
                 if (parent != null) t.Attach(parent, -1);
-                if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
-                else if (parent == null || worldSpace)
+                if (parent == null || worldSpace)
                 {
                     t.position = src.position;
                     t.rotation = src.rotation;
-                    if (parent != null) t.localScale = Vector3.Scale(src.lossyScale, Inverse(parent.lossyScale));
+                    if (parent != null) t.localScale = Transform.Unscale(src.lossyScale, parent.lossyScale);
                 }
             }
             finally { Host.EndBatch(); }
             return original is Component ? (Object)map[original] : root;
         }
-
-        static Vector3 Inverse(Vector3 s) { return new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z); }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map)
         {

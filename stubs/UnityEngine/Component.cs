@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (coroutines).
 using System;
 using System.Collections;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,12 +14,8 @@ namespace UnityEngine
         public override string name { get { return go?.name; } set { if (go != null) go.name = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
@@ -51,15 +46,6 @@ namespace UnityEngine
                 return null;
             }
             return Coroutine.Start(this, routine);
-        }
-        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Coroutine.running.Where(c => c.owner == this && c.root == routine).ToList()) c.Stop();
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (var c in Coroutine.running.Where(c => c.owner == this).ToList()) c.Stop();
         }
     }
 }

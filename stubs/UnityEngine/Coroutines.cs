@@ -23,7 +23,6 @@ namespace UnityEngine
         enum Wait { Frame, Seconds, EndOfFrame, Operation, Child }
 
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         readonly List<Coroutine> waiters = new List<Coroutine>();
         Wait wait;
@@ -36,7 +35,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             running.Add(c);
             c.Step();

@@ -8,47 +8,29 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        [NonSerialized] internal List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() { calls.Clear(); }
-        internal Delegate[] Snapshot() { return calls.ToArray(); }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
+        [NonSerialized] readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
+        public void Invoke() { foreach (var a in calls.ToArray()) a(); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() { return isActiveAndEnabled; }
-    }
+    public abstract class UIBehaviour : MonoBehaviour { }
 
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
     }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
         {
@@ -78,14 +77,8 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            foreach (var c in InChildren(includeInactive).OfType<T>()) return c;
-            return default(T);
-        }
+        public T GetComponentInChildren<T>() { return InChildren(false).OfType<T>().FirstOrDefault(); }
         public Component GetComponentInChildren(Type type, bool includeInactive = false) { return InChildren(includeInactive).FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return InChildren(includeInactive).OfType<T>().ToArray(); }
@@ -110,9 +103,5 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public static GameObject Find(string name)
-        {
-            return Host.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }    }
+    }
 }

@@ -74,11 +74,8 @@ namespace UnityEngine
         public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
 
         public static void SetTouches(params Touch[] touches) { Input.touchList = touches ?? new Touch[0]; }
-        public static void SetMousePosition(Vector3 p) { Input.mouse = p; }
         public static void SetButton(string name, bool down) { Input.buttons[name] = down; }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
-
-        public static IEnumerable<GameObject> AllLiveObjects() { return LiveObjects().ToList(); }
 
         internal static IEnumerable<T> Live<T>() where T : Component
         {
@@ -86,18 +83,11 @@ namespace UnityEngine
                 if (c is T t && !c.destroyed && Loaded(c.go) && c.go.activeInHierarchy && Enabled(c)) yield return t;
         }
 
-        static readonly Dictionary<Type, PropertyInfo> enabledProps = new Dictionary<Type, PropertyInfo>();
-        static bool Enabled(Component c)
-        {
-            if (c is Behaviour b) return b.enabled;
-            PropertyInfo p;
-            if (!enabledProps.TryGetValue(c.GetType(), out p))
-                enabledProps[c.GetType()] = p = c.GetType().GetProperty("enabled", typeof(bool));
-            return p == null || (bool)p.GetValue(c);
-        }
+        static bool Enabled(Component c) { return c is Behaviour b ? b.enabled : !(c is Collider col) || col.enabled; }
 
         // Live GameObjects: not destroyed, not assets, in a loaded scene, persistent, or in no scene.
-        internal static IEnumerable<GameObject> LiveObjects()
+        // A snapshot: objects may be created or destroyed while it is walked.
+        public static IEnumerable<GameObject> AllLiveObjects()
         {
             foreach (var go in objects.ToArray())
                 if (!go.destroyed && Loaded(go)) yield return go;
@@ -293,7 +283,6 @@ namespace UnityEngine
                     foreach (var p in due) { pendingDestroys.Remove(p); DestroyNow(p.Key); }
                 }
                 pendingDestroys.RemoveAll(p => !Object.Alive(p.Key));
-                Input.EndFrame();
             }
             finally { inFrame = inEndOfFrame = false; Time.EndFixed(); }
         }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Object, the base of every engine object (fake null when destroyed,
-// Destroy, Instantiate, Find, DontDestroyOnLoad).
+// Destroy, Instantiate, FindObjectOfType, DontDestroyOnLoad).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,23 +48,11 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, false, null, null);
-        }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, null, null);
+            return (T)Cloner.Instantiate(original, null, false);
         }
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null, true, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, true, position, rotation);
+            return (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace);
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)Found(typeof(T)).FirstOrDefault(); }
@@ -72,7 +60,7 @@ namespace UnityEngine
 
         static IEnumerable<Object> Found(Type type)
         {
-            foreach (var go in Host.LiveObjects())
+            foreach (var go in Host.AllLiveObjects())
             {
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;

@@ -13,7 +13,6 @@ namespace UnityEngine
         bool done;
 
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
 
         internal void Complete()
         {
@@ -45,13 +44,9 @@ namespace UnityEngine.SceneManagement
         public GameObject[] GetRootGameObjects()
         {
             var d = data;
-            return Host.LiveObjects().Where(g => g.tf.parentTransform == null && g.sceneData == d && d != null).ToArray();
+            return Host.AllLiveObjects().Where(g => g.tf.parentTransform == null && g.sceneData == d && d != null).ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
-        public override bool Equals(object o) { return o is Scene s && s.data == data; }
-        public override int GetHashCode() { return data == null ? 0 : data.GetHashCode(); }
     }
 
     public static class SceneManager
@@ -78,7 +73,6 @@ namespace UnityEngine.SceneManagement
             Load(sceneName, build, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             Action build;
@@ -86,7 +80,6 @@ namespace UnityEngine.SceneManagement
             return Host.Queue(() => Load(sceneName, build, mode));
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (!scene.isLoaded) { Debug.LogError("Scene to unload is invalid"); return null; }
@@ -107,7 +100,7 @@ namespace UnityEngine.SceneManagement
         internal static void Unload(SceneData data)
         {
             if (!data.loaded) return;
-            foreach (var go in Host.LiveObjects().Where(g => g.tf.parentTransform == null && g.sceneData == data).ToArray())
+            foreach (var go in new Scene(data).GetRootGameObjects())
                 Host.DestroyNow(go);
             data.loaded = false;
             loaded.Remove(data);

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform and RectTransform (hierarchy and local/world pose).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -31,16 +30,14 @@ namespace UnityEngine
         {
             get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
         }
+        // Each angle in [0, 360), as Quaternion.eulerAngles gives them.
         public Vector3 eulerAngles
         {
-            get { return Wrap(rotation.eulerAngles); }
+            get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
         }
-        static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; return a >= 360f ? 0f : a; }
-        static Vector3 Wrap(Vector3 v) { return new Vector3(Wrap(v.x), Wrap(v.y), Wrap(v.z)); }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -53,26 +50,22 @@ namespace UnityEngine
             var q = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
             return Unscale(Quaternion.Inverse(localRot) * (q - localPos), localScl);
         }
-        static Vector3 Unscale(Vector3 v, Vector3 s)
+        internal static Vector3 Unscale(Vector3 v, Vector3 s)
         {
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
 
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             var dir = worldPosition - position;
-            if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, worldUp);
+            if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, Vector3.up);
         }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentTransform) return;
@@ -121,7 +114,8 @@ namespace UnityEngine
             return false;
         }
 
-        public Transform Find(string n)
+        // A path of child names ("a/b") from this transform.
+        public Transform FindChild(string n)
         {
             var t = this;
             foreach (var part in n.Split('/'))
@@ -134,17 +128,13 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string n) { return Find(n); }
 
-        public void SetSiblingIndex(int index)
+        public void SetAsFirstSibling()
         {
             if (parentTransform == null) return;
-            var list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+            parentTransform.children.Remove(this);
+            parentTransform.children.Insert(0, this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
     }
 
     public class RectTransform : Transform

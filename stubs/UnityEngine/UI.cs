@@ -29,21 +29,15 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public virtual bool IsInteractable() { return interactable; }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    // The host clicks a button through onClick.Invoke, after checking it is shown and interactable.
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
         ButtonClickedEvent clicked = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
-
-        // A click reaches the listeners only while the button is active and interactable.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) clicked.Invoke();
-        }
+        public ButtonClickedEvent onClick { get { return clicked; } }
     }
 }

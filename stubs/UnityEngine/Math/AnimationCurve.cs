@@ -12,10 +12,6 @@ namespace UnityEngine
         public float inTangent;
         public float outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
-        {
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;
@@ -36,37 +32,10 @@ namespace UnityEngine
             Array.Sort(this.keys, (p, q) => p.time.CompareTo(q.time));
         }
 
-        public AnimationCurve() : this(new Keyframe[0])
-        {
-        }
-
-        public int length { get { return keys.Length; } }
-        public Keyframe this[int index] { get { return keys[index]; } }
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key)
-        {
-            if (Array.Exists(keys, k => k.time == key.time))
-                return -1;
-            List<Keyframe> list = new List<Keyframe>(keys);
-            int index = list.FindIndex(k => k.time > key.time);
-            if (index < 0)
-                index = list.Count;
-            list.Insert(index, key);
-            keys = list.ToArray();
-            return index;
         }
 
         public float Evaluate(float time)

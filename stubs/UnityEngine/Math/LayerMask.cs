@@ -6,13 +6,6 @@ namespace UnityEngine
     {
         private static readonly string[] names = NewNames();
 
-        private int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
         private static string[] NewNames()
         {
             string[] n = new string[32];
@@ -22,11 +15,6 @@ namespace UnityEngine
             n[4] = "Water";
             n[5] = "UI";
             return n;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         }
 
         public static int NameToLayer(string layerName)

@@ -15,10 +15,9 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
-        internal override Bounds localBounds { get { return new Bounds(center, size); } }
+        internal override Bounds localBounds { get { return new Bounds(Vector3.zero, size); } }
     }
 
     public class MeshCollider : Collider

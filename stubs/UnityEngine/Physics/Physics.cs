@@ -7,11 +7,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -19,7 +16,7 @@ namespace UnityEngine
         public const int AllLayers = -1;
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static Vector3 gravity { get; } = new Vector3(0f, -9.81f, 0f);
 
         internal struct Shape
         {
@@ -30,34 +27,18 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(Shapes(), ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, null);
+            return Cast(Shapes(layerMask), ray.origin, ray.direction, out hitInfo, maxDistance, null);
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Cast(Shapes(), ray.origin, ray.direction, out hit, maxDistance, layerMask, null);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Cast(Shapes(), origin, direction, out hitInfo, maxDistance, layerMask, null);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Cast(Shapes(), origin, direction, out hit, maxDistance, layerMask, null);
-        }
-
-        // One fixed step: each rigidbody moves, with the wheel colliders under it.
+        // One fixed step: each rigidbody moves, with the wheel colliders under it. The shapes are
+        // taken once, before the first body that moves (kinematic bodies move nothing).
         internal static void Step(float dt)
         {
-            List<Shape> shapes = Shapes();
+            List<Shape> shapes = null;
             Dictionary<Rigidbody, List<WheelCollider>> wheels = new Dictionary<Rigidbody, List<WheelCollider>>();
             foreach (WheelCollider w in Host.Live<WheelCollider>())
             {
-                Rigidbody body = w.enabled ? w.attachedRigidbody : null;
+                Rigidbody body = w.attachedRigidbody;
                 if (body == null)
                 {
                     continue;
@@ -69,21 +50,26 @@ namespace UnityEngine
                 }
                 list.Add(w);
             }
-            foreach (Rigidbody body in new List<Rigidbody>(Host.Live<Rigidbody>()))
+            foreach (Rigidbody body in Host.Live<Rigidbody>())
             {
                 List<WheelCollider> list;
                 wheels.TryGetValue(body, out list);
+                if (shapes == null && !body.isKinematic)
+                {
+                    shapes = Shapes(AllLayers);
+                }
                 body.Simulate(dt, list, shapes);
             }
         }
 
-        // The enabled colliders of active objects; wheel colliders are not hit by rays.
-        internal static List<Shape> Shapes()
+        // The enabled colliders of active objects in the layer mask, with their world boxes; wheel
+        // colliders are not hit by rays.
+        internal static List<Shape> Shapes(int layerMask)
         {
             List<Shape> shapes = new List<Shape>();
             foreach (Collider c in Host.Live<Collider>())
             {
-                if (c.enabled && !(c is WheelCollider))
+                if (!(c is WheelCollider) && (layerMask & (1 << c.gameObject.layer)) != 0)
                 {
                     shapes.Add(new Shape { collider = c, bounds = c.bounds, body = c.attachedRigidbody });
                 }
@@ -92,7 +78,7 @@ namespace UnityEngine
         }
 
         // The nearest box entered along the ray; a ray starting inside a box does not hit it.
-        internal static bool Cast(List<Shape> shapes, Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask, Rigidbody ignore)
+        internal static bool Cast(List<Shape> shapes, Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, Rigidbody ignore)
         {
             hit = default(RaycastHit);
             if (direction.sqrMagnitude < 1e-12f)
@@ -103,29 +89,26 @@ namespace UnityEngine
             bool found = false;
             foreach (Shape s in shapes)
             {
-                if ((layerMask & (1 << s.collider.gameObject.layer)) == 0 || (ignore != null && ReferenceEquals(s.body, ignore)))
+                if (ignore != null && ReferenceEquals(s.body, ignore))
                 {
                     continue;
                 }
                 float t;
-                Vector3 normal;
-                if (Enter(origin, direction, s.bounds, out t, out normal) && (found ? t < hit.distance : t <= maxDistance))
+                if (Enter(origin, direction, s.bounds, out t) && (found ? t < hit.distance : t <= maxDistance))
                 {
                     found = true;
-                    hit = new RaycastHit { point = origin + direction * t, normal = normal, distance = t, collider = s.collider };
+                    hit = new RaycastHit { point = origin + direction * t, distance = t, collider = s.collider };
                 }
             }
             return found;
         }
 
-        private static bool Enter(Vector3 o, Vector3 d, Bounds b, out float t, out Vector3 normal)
+        // Slab test: where the ray enters the box, if it does ahead of its origin.
+        private static bool Enter(Vector3 o, Vector3 d, Bounds b, out float t)
         {
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
-            int axis = -1;
-            float side = 0f;
             Vector3 min = b.min, max = b.max;
             t = 0f;
-            normal = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
                 if (Mathf.Abs(d[i]) < 1e-9f)
@@ -136,33 +119,16 @@ namespace UnityEngine
                     }
                     continue;
                 }
-                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i], s = -1f;
-                if (t1 > t2)
-                {
-                    float swap = t1;
-                    t1 = t2;
-                    t2 = swap;
-                    s = 1f;
-                }
-                if (t1 > near)
-                {
-                    near = t1;
-                    axis = i;
-                    side = s;
-                }
-                far = Mathf.Min(far, t2);
+                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
                 if (near > far)
                 {
                     return false;
                 }
             }
-            if (axis < 0 || near < 0f)
-            {
-                return false;
-            }
             t = near;
-            normal[axis] = side;
-            return true;
+            return near >= 0f;
         }
 
         // The world axis-aligned box around a local box carried through the transform.

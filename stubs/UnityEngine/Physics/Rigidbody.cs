@@ -7,59 +7,46 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
         Acceleration = 5
     }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotationX = 16,
         FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotationZ = 64
     }
 
     public class Rigidbody : Component
     {
+        private const float AngularDrag = 0.05f;
         private float bodyMass = 1f;
-        // Accumulated until the next step: accelerations, velocity changes, and their angular twins
-        // (a unit radius of gyration turns torque into angular acceleration).
-        private Vector3 accel, kick, spinAccel, spinKick;
+        // Accumulated until the next step: the acceleration and its angular twin (a unit radius of
+        // gyration turns torque into angular acceleration).
+        private Vector3 accel, spinAccel;
 
         public float mass { get { return bodyMass; } set { bodyMass = Mathf.Max(value, 1e-7f); } }
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public Vector3 centerOfMass { get; set; }
         public RigidbodyConstraints constraints { get; set; }
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            Add(ref accel, ref kick, force, mode);
-        }
-
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(transform.rotation * force, mode);
+            accel += Acceleration(force, mode);
         }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
-            Add(ref spinAccel, ref spinKick, torque, mode);
+            spinAccel += Acceleration(torque, mode);
         }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
@@ -68,36 +55,30 @@ namespace UnityEngine
             AddTorque(Vector3.Cross(position - transform.TransformPoint(centerOfMass), force), mode);
         }
 
-        private void Add(ref Vector3 acceleration, ref Vector3 change, Vector3 v, ForceMode mode)
+        private Vector3 Acceleration(Vector3 v, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: acceleration += v * (1f / mass); break;
-                case ForceMode.Acceleration: acceleration += v; break;
-                case ForceMode.Impulse: change += v * (1f / mass); break;
-                default: change += v; break;
-            }
+            return mode == ForceMode.Acceleration ? v : v * (1f / mass);
         }
 
-        // Gravity, forces and the grounded wheels change the velocities, drag damps them, the
+        // Gravity, forces and the grounded wheels change the velocities, angular drag damps spin, the
         // constraints zero frozen axes, the transform moves; then the wheels, or else the body's
         // own colliders, keep it on what lies below.
         internal void Simulate(float dt, List<WheelCollider> wheels, List<Physics.Shape> shapes)
         {
-            Vector3 a = accel, dv = kick, wa = spinAccel, dw = spinKick;
-            accel = kick = spinAccel = spinKick = Vector3.zero;
+            Vector3 a = accel, wa = spinAccel;
+            accel = spinAccel = Vector3.zero;
             if (isKinematic)
             {
                 return;
             }
-            Vector3 v = velocity + dv + (useGravity ? a + Physics.gravity : a) * dt;
-            Vector3 w = angularVelocity + dw + wa * dt;
+            Vector3 v = velocity + (useGravity ? a + Physics.gravity : a) * dt;
+            Vector3 w = angularVelocity + wa * dt;
             if (wheels != null && wheels.Exists(x => x.isGrounded))
             {
                 WheelCollider.Drive(this, wheels, dt, ref v, ref w);
             }
-            v = Freeze(v * Mathf.Clamp01(1f - drag * dt), 1);
-            w = Freeze(w * Mathf.Clamp01(1f - angularDrag * dt), 4);
+            v = Freeze(v, 1);
+            w = Freeze(w * Mathf.Clamp01(1f - AngularDrag * dt), 4);
             velocity = v;
             angularVelocity = w;
             if (v.sqrMagnitude > 0f)

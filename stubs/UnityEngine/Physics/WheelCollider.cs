@@ -7,18 +7,10 @@ namespace UnityEngine
     public struct WheelHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public Collider collider { get; set; }
-        public float force { get; set; }
     }
 
     public struct WheelFrictionCurve
     {
-        public float extremumSlip { get; set; }
-        public float extremumValue { get; set; }
-        public float asymptoteSlip { get; set; }
-        public float asymptoteValue { get; set; }
-        public float stiffness { get; set; }
     }
 
     public class WheelCollider : Collider
@@ -28,16 +20,14 @@ namespace UnityEngine
 
         public float radius { get; set; } = 0.5f;
         public float suspensionDistance { get; set; } = 0.3f;
-        public float mass { get; set; } = 20f;
-        public Vector3 center { get; set; }
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
         public float steerAngle { get; set; }
         public float rpm { get; private set; }
         public bool isGrounded { get; private set; }
-        public WheelFrictionCurve sidewaysFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 0.2f, extremumValue = 1f, asymptoteSlip = 0.5f, asymptoteValue = 0.75f, stiffness = 1f };
+        public WheelFrictionCurve sidewaysFriction { get; }
 
-        internal override Bounds localBounds { get { return new Bounds(center, Vector3.one * (2f * radius)); } }
+        internal override Bounds localBounds { get { return new Bounds(Vector3.zero, Vector3.one * (2f * radius)); } }
 
         // Where the wheel rolls: its forward turned by the steer angle.
         private Vector3 heading { get { return transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Vector3.forward; } }
@@ -55,7 +45,7 @@ namespace UnityEngine
         // The wheel hangs suspensionDistance below its centre, or sits on the ground within that.
         public void GetWorldPose(out Vector3 pos, out Quaternion quat)
         {
-            Vector3 up = transform.up, c = transform.TransformPoint(center);
+            Vector3 up = transform.up, c = transform.position;
             float drop = isGrounded ? Mathf.Clamp(Vector3.Dot(c - ground.point, up) - radius, 0f, suspensionDistance) : suspensionDistance;
             pos = c - up * drop;
             quat = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Quaternion.Euler(spin, 0f, 0f);
@@ -74,7 +64,7 @@ namespace UnityEngine
             int grounded = 0, steering = 0;
             foreach (WheelCollider wc in wheels)
             {
-                float along = Vector3.Dot(wc.transform.TransformPoint(wc.center) - t.position, fwd);
+                float along = Vector3.Dot(wc.transform.position - t.position, fwd);
                 front = Mathf.Max(front, along);
                 back = Mathf.Min(back, along);
                 if (!wc.isGrounded)
@@ -111,11 +101,11 @@ namespace UnityEngine
             {
                 RaycastHit hit;
                 float reach = wc.radius + wc.suspensionDistance;
-                wc.isGrounded = Physics.Cast(shapes, wc.transform.TransformPoint(wc.center), Vector3.down, out hit, reach, Physics.AllLayers, body);
+                wc.isGrounded = Physics.Cast(shapes, wc.transform.position, Vector3.down, out hit, reach, body);
                 if (wc.isGrounded)
                 {
                     any = true;
-                    wc.ground = new WheelHit { point = hit.point, normal = hit.normal, collider = hit.collider, force = body.mass * -Physics.gravity.y / wheels.Count };
+                    wc.ground = new WheelHit { point = hit.point };
                     lift = Mathf.Max(lift, reach - wc.suspensionDistance * 0.5f - hit.distance);
                     wc.rpm = Vector3.Dot(body.velocity, wc.heading) / (2f * Mathf.PI * wc.radius) * 60f;
                 }

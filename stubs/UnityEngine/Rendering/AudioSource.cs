@@ -1,12 +1,8 @@
-// Stand-in for the Unity engine: an audio source that plays nothing and keeps its playing flag.
+// Stand-in for the Unity engine: an audio source that plays nothing.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = true; }
-
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 }

@@ -1,71 +1,39 @@
 // Stand-in for the Unity engine: cameras (a perspective projection, nothing drawn), the screen size
 // and the screen-to-rectangle helper.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        Depth = 3
     }
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 720;
-        public static int height { get; internal set; } = 1280;
+        public static int width { get; } = 720;
+        public static int height { get; } = 1280;
     }
 
     public class Camera : Behaviour
     {
-        private float fixedAspect;
-
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
         public RenderTexture targetTexture { get; set; }
 
-        public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
-        public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
+        private int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
+        private int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
+        private float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
-        // Width over height of the target unless set.
-        public float aspect
-        {
-            get { return fixedAspect > 0f ? fixedAspect : (float)pixelWidth / pixelHeight; }
-            set { fixedAspect = value; }
-        }
-
-        // The enabled cameras of active objects.
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Camera c in Host.Live<Camera>())
-                {
-                    if (c.enabled)
-                    {
-                        list.Add(c);
-                    }
-                }
-                return list.ToArray();
-            }
-        }
-
-        // The newest of them (instance ids grow with creation and copying).
+        // The newest enabled camera of an active object (instance ids grow with creation and copying).
         public static Camera main
         {
             get
             {
                 Camera best = null;
-                foreach (Camera c in allCameras)
+                foreach (Camera c in Host.Live<Camera>())
                 {
                     if (best == null || c.GetInstanceID() > best.GetInstanceID())
                     {

@@ -5,12 +5,8 @@ namespace UnityEngine
     {
         private Vector3[] verts = new Vector3[0];
         private Color[] cols = new Color[0];
-        private int[] tris = new int[0];
-        internal MeshFilter owner;
 
-        public Bounds bounds { get; set; }
-
-        public int vertexCount { get { return verts.Length; } }
+        public Bounds bounds { get; private set; }
 
         // Getters return copies; setting vertices recalculates the bounds and drops colours that
         // no longer match the vertex count.
@@ -42,11 +38,7 @@ namespace UnityEngine
             }
         }
 
-        public int[] triangles
-        {
-            get { return (int[])tris.Clone(); }
-            set { tris = Copy(value); }
-        }
+        public int[] triangles { get; set; }
 
         public void RecalculateBounds()
         {
@@ -64,17 +56,6 @@ namespace UnityEngine
             bounds = new Bounds((min + max) * 0.5f, max - min);
         }
 
-        internal Mesh Clone()
-        {
-            Mesh m = new Mesh();
-            m.name = name + " Instance";
-            m.verts = verts;
-            m.cols = cols;
-            m.tris = tris;
-            m.bounds = bounds;
-            return m;
-        }
-
         private static T[] Copy<T>(T[] a)
         {
             return a == null ? new T[0] : (T[])a.Clone();
@@ -84,26 +65,5 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-
-        // The first read gives this filter its own copy of the shared mesh.
-        public Mesh mesh
-        {
-            get
-            {
-                Mesh m = sharedMesh;
-                if (m == null)
-                {
-                    m = new Mesh();
-                }
-                else if (!ReferenceEquals(m.owner, this))
-                {
-                    m = m.Clone();
-                }
-                m.owner = this;
-                sharedMesh = m;
-                return m;
-            }
-            set { sharedMesh = value; }
-        }
     }
 }

@@ -26,17 +26,6 @@ namespace UnityEngine
             set { slots = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
-        public Material sharedMaterial
-        {
-            get { return slots.Length > 0 ? slots[0] : null; }
-            set
-            {
-                Material[] next = slots.Length > 0 ? (Material[])slots.Clone() : new Material[1];
-                next[0] = value;
-                slots = next;
-            }
-        }
-
         // The first read gives the renderer its own copies and installs them, so sharedMaterials
         // returns them afterwards; each read returns a new array of the same instances.
         public Material[] materials
@@ -45,33 +34,14 @@ namespace UnityEngine
             {
                 for (int i = 0; i < slots.Length; i++)
                 {
-                    Own(i);
+                    Material m = slots[i];
+                    if (m != null && !ReferenceEquals(m.owner, this))
+                    {
+                        slots[i] = new Material(m) { name = m.name + " (Instance)", owner = this };
+                    }
                 }
                 return (Material[])slots.Clone();
             }
-            set { sharedMaterials = value; }
-        }
-
-        public Material material
-        {
-            get { return slots.Length > 0 ? Own(0) : null; }
-            set { sharedMaterial = value; }
-        }
-
-        private Material Own(int i)
-        {
-            Material m = slots[i];
-            if (m != null && !ReferenceEquals(m.owner, this))
-            {
-                Material copy = new Material(m);
-                copy.name = m.name + " (Instance)";
-                copy.owner = this;
-                Material[] next = (Material[])slots.Clone();
-                next[i] = copy;
-                slots = next;
-                m = copy;
-            }
-            return m;
         }
     }
 
@@ -82,8 +52,6 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         internal Renderer owner;
 
         public Material(Shader shader)
@@ -91,28 +59,18 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             shader = source.shader;
-            name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
-            textures = new Dictionary<string, Texture>(source.textures);
-            floats = new Dictionary<string, float>(source.floats);
         }
 
         public Shader shader { get; set; }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
+        public Color color { set { SetColor("_Color", value); } }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
+        // Textures are not kept: nothing reads them back.
+        public Texture mainTexture { set { } }
 
         // An unset colour reads white, as the shaders' defaults are.
         public Color GetColor(string name)
@@ -123,28 +81,7 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { colors[name] = value; }
 
-        public Texture GetTexture(string name)
-        {
-            Texture t;
-            return textures.TryGetValue(name, out t) ? t : null;
-        }
-
-        public void SetTexture(string name, Texture value) { textures[name] = value; }
-
-        public float GetFloat(string name)
-        {
-            float f;
-            return floats.TryGetValue(name, out f) ? f : 0f;
-        }
-
-        public void SetFloat(string name, float value) { floats[name] = value; }
-
-        // The project's shaders declare these; anything set on the material counts too.
-        public bool HasProperty(string name)
-        {
-            return name == "_Color" || name == "_MainTex" || name == "_ColorTex" || name == "_FixedTex"
-                || name == "_HighlightColor" || colors.ContainsKey(name) || textures.ContainsKey(name) || floats.ContainsKey(name);
-        }
+        public void SetTexture(string name, Texture value) { }
     }
 
     public class Shader : Object
