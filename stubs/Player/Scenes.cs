@@ -23,7 +23,7 @@ namespace Player
             bodyPaint = Mat("Paint", "_X/Diffuse");
             car = Host.BuildAsset(() => Vehicle("Car", false));
             bike = Host.BuildAsset(() => Vehicle("Bike", true));
-            cameraPrefab = Host.BuildAsset(() => { var go = new GameObject("GarageCamera"); go.AddComponent<Camera>().fieldOfView = 60f; return go; });
+            cameraPrefab = Host.BuildAsset(() => new GameObject("GarageCamera", typeof(Camera)));
             testWorld = Host.BuildAsset(TestWorld);
             Host.RegisterScene("Main", BuildMain);
             Host.RegisterScene("Initial", () => new GameObject("TitleBackdrop"));
@@ -40,9 +40,7 @@ namespace Player
 
         static Material Mat(string name, string shader)
         {
-            var m = new Material(Shader.Find(shader)) { name = name };
-            m.SetColor("_Color", Color.white);
-            return m;
+            return new Material(Shader.Find(shader)) { name = name };
         }
 
         static GameObject Obj(string name, Transform parent, Vector3 pos)
@@ -77,7 +75,14 @@ namespace Player
             return new G { group = group, type = type, names = names.Split(','), labels = labels.Split(','), pos = pos, size = size, price = price, it = it, power = power, dep = dep };
         }
 
+        static readonly string[] sides = { "FL", "FR", "RL", "RR" };
         static readonly List<G> layout = Layout();
+
+        // Where wheel i (FL, FR, RL, RR) sits, at height y.
+        static Vector3 WheelAt(int i, float y)
+        {
+            return new Vector3(i % 2 == 0 ? -0.95f : 0.95f, y, i < 2 ? 1.3f : -1.3f);
+        }
 
         static List<G> Layout()
         {
@@ -88,13 +93,12 @@ namespace Player
                 Grp("Engine", Part.PartType.Engine, "Engine,V8Engine", "engine,V8 engine", new Vector3(0f, 0.6f, 1.3f), new Vector3(0.7f, 0.5f, 0.6f), 300, IT.AddMotorPower, 300f),
                 Grp("Exhaust", Part.PartType.ExhaustSystem, "Exhaust,SportExhaust", "exhaust,sport exhaust", new Vector3(0.4f, 0.35f, -1.8f), new Vector3(0.2f, 0.2f, 0.6f), 90, IT.AddMotorPower, 50f),
             };
-            string[] sides = { "FL", "FR", "RL", "RR" }, names = { "front left", "front right", "rear left", "rear right" };
+            string[] names = { "front left", "front right", "rear left", "rear right" };
             for (int i = 0; i < 4; i++)
             {
                 var type = Part.PartType.WheelFL + i;
-                float x = i % 2 == 0 ? -0.95f : 0.95f, z = i < 2 ? 1.3f : -1.3f;
-                l.Add(Grp("Brake" + sides[i], type, "Brake" + sides[i] + ",DiscBrake" + sides[i], names[i] + " brake,disc " + names[i] + " brake", new Vector3(x, 0.85f, z), new Vector3(0.2f, 0.2f, 0.3f), 70));
-                l.Add(Grp("Wheel" + sides[i], type, "Wheel" + sides[i] + ",AlloyWheel" + sides[i], names[i] + " wheel,alloy " + names[i] + " wheel", new Vector3(x, 0.35f, z), new Vector3(0.25f, 0.6f, 0.6f), 80, dep: "Brake" + sides[i]));
+                l.Add(Grp("Brake" + sides[i], type, "Brake" + sides[i] + ",DiscBrake" + sides[i], names[i] + " brake,disc " + names[i] + " brake", WheelAt(i, 0.85f), new Vector3(0.2f, 0.2f, 0.3f), 70));
+                l.Add(Grp("Wheel" + sides[i], type, "Wheel" + sides[i] + ",AlloyWheel" + sides[i], names[i] + " wheel,alloy " + names[i] + " wheel", WheelAt(i, 0.35f), new Vector3(0.25f, 0.6f, 0.6f), 80, dep: "Brake" + sides[i]));
             }
             return l;
         }
@@ -133,7 +137,6 @@ namespace Player
                     go.layer = noCollide;
                     var mc = go.AddComponent<MeshCollider>();
                     mc.sharedMesh = go.GetComponent<MeshFilter>().sharedMesh;
-                    mc.convex = true;
                     go.SetActive(i == 0);
                     parts[i] = new Part
                     {
@@ -147,12 +150,11 @@ namespace Player
             assembling.PartGroups = groups.ToArray();
 
             // Wheel colliders (not hit by rays), the dummies they pose and the rims of the suspension.
-            string[] sides = { "FL", "FR", "RL", "RR" };
             var wheels = new Wheel[4];
             var suspension = new SuspensionWheel[4];
             for (int i = 0; i < 4; i++)
             {
-                var pos = new Vector3(i % 2 == 0 ? -0.95f : 0.95f, 0.35f, i < 2 ? 1.3f : -1.3f);
+                var pos = WheelAt(i, 0.35f);
                 var wc = Obj(name + "WheelCollider" + sides[i], root.transform, pos).AddComponent<WheelCollider>();
                 wc.radius = 0.3f;
                 wc.suspensionDistance = 0.1f;

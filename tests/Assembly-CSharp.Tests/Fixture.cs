@@ -29,10 +29,10 @@ static class G
         PlayerPrefs.SetInt("tutorial.show", 1);
     }
 
-    // Runs the commands one by one and returns what they printed.
+    // Runs the commands one by one and returns what they printed, lines ending in "\n".
     public static string Run(params string[] lines)
     {
-        return string.Concat(lines.Select(l => commands.Run(l)));
+        return string.Concat(lines.Select(l => commands.Run(l))).Replace("\r", "");
     }
 
     // What the game printed itself (the leaderboard's ranking) while the commands ran.

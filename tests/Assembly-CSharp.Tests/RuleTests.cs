@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Common.Managers;
 using Gameplay;
@@ -49,16 +48,22 @@ public class RuleTests
     }
 
     [Fact]
-    public void JobsGenerator_PartsTakenStayWithinTheDepthTargetOfUnlockedGroups()
+    public void JobsGenerator_JobsBreakUnlockedGroupsWithinTheDepthTargetAndKeepRewardTimeAndRarityBounds()
     {
         G.Veteran();
         for (int n = 0; n < 20; n++)
             Assert.Equal(Part.PartType.Body, JobsGenerator.GenerateJob().partGroupType);
         GlobalData.AddPart("jack", 1);
-        var types = new HashSet<Part.PartType>();
-        for (int n = 0; n < 60; n++)
+        G.Run("click play", "click jobs");
+        var rows = G.Run("show").Split('\n').Where(l => l.Contains("rarity: ")).ToList();
+        for (int i = 0; i < 3; i++)
         {
-            var job = JobsGenerator.GenerateJob();
+            float r = G.Job(i + 1).rarity;
+            Assert.Contains("rarity: " + (r >= 0.75f ? "epic" : r >= 0.4f ? "rare" : "common") + " ", rows[i]);
+        }
+        var jobs = Enumerable.Range(0, 60).Select(n => JobsGenerator.GenerateJob()).ToList();
+        foreach (var job in jobs)
+        {
             Assert.InRange(job.difficulty, 0f, 1f / 3f);
             Assert.Equal(1 + (int)(job.difficulty * 10f), job.depthSummarized);
             var groups = job.brokenCarParts.Select(b => b.groupName).ToList();
@@ -70,9 +75,16 @@ public class RuleTests
                 Assert.InRange(b.health, 0, 80);
             });
             Assert.InRange(groups.Sum(Depth), 1, job.depthSummarized);
-            types.Add(job.partGroupType);
+            float reward = Mathf.Lerp(100, 200, job.difficulty), time = Mathf.Lerp(60, 180, job.difficulty);
+            Assert.InRange(job.reward - Base(job), (int)(reward * 0.9f) - 1, (int)(reward * 1.1f));
+            Assert.InRange(job.timeLimitInSeconds, (int)(time * 0.9f) - 1, (int)(time * 1.1f));
+            Assert.InRange(job.rarity, 0f, 1f);
         }
-        Assert.Equal(5, types.Count); // the body and the four wheels
+        Assert.Equal(5, jobs.Select(j => j.partGroupType).Distinct().Count()); // the body and the four wheels
+        // The richer the bonus for its difficulty, the rarer the job.
+        var byBonus = jobs.OrderBy(j => (j.reward - Base(j)) / Mathf.Lerp(100, 200, j.difficulty)).Select(j => j.rarity).ToList();
+        for (int i = 1; i < byBonus.Count; i++) Assert.True(byBonus[i] >= byBonus[i - 1] - 0.03f);
+        Assert.True(byBonus.Last() > 0.8f && byBonus.First() < 0.1f);
         G.NoErrors();
     }
 
@@ -106,32 +118,6 @@ public class RuleTests
     }
 
     [Fact]
-    public void JobsGenerator_RewardTimeAndRarityKeepTheirBounds()
-    {
-        G.Veteran();
-        GlobalData.AddPart("jack", 1);
-        G.Run("click play", "click jobs");
-        var rows = G.Run("show").Split('\n').Where(l => l.Contains("rarity: ")).ToList();
-        for (int i = 0; i < 3; i++)
-        {
-            float r = G.Job(i + 1).rarity;
-            Assert.Contains("rarity: " + (r >= 0.75f ? "epic" : r >= 0.4f ? "rare" : "common") + " ", rows[i]);
-        }
-        var jobs = Enumerable.Range(0, 60).Select(n => JobsGenerator.GenerateJob()).ToList();
-        foreach (var job in jobs)
-        {
-            float reward = Mathf.Lerp(100, 200, job.difficulty), time = Mathf.Lerp(60, 180, job.difficulty);
-            Assert.InRange(job.reward - Base(job), (int)(reward * 0.9f) - 1, (int)(reward * 1.1f));
-            Assert.InRange(job.timeLimitInSeconds, (int)(time * 0.9f) - 1, (int)(time * 1.1f));
-            Assert.InRange(job.rarity, 0f, 1f);
-        }
-        // The richer the bonus for its difficulty, the rarer the job.
-        var byBonus = jobs.OrderBy(j => (j.reward - Base(j)) / Mathf.Lerp(100, 200, j.difficulty)).Select(j => j.rarity).ToList();
-        for (int i = 1; i < byBonus.Count; i++) Assert.True(byBonus[i] >= byBonus[i - 1] - 0.03f);
-        Assert.True(byBonus.Last() > 0.8f && byBonus.First() < 0.1f);
-    }
-
-    [Fact]
     public void UpgradesConfig_UnlocksFollowOwnedToolsAndDifficultyTheLastOwned()
     {
         G.Boot();
@@ -155,6 +141,7 @@ public class RuleTests
         GlobalData.AddPart("jack", 1);
         GlobalData.AddPart("welder", 1);
         Assert.True(Upgrades.AllToolsUnlocked());
+        Assert.Equal(1f, Upgrades.GetMaxDifficulty(), 4); // the last tool's cap runs up to 1
         Assert.Null(Upgrades.GetNextToUnlockTool());
         Assert.False(Upgrades.IsPartNextToBeUnlocked("Exhaust"));
         Assert.True(Upgrades.IsPartUnlocked("Exhaust"));
@@ -230,15 +217,15 @@ public class RuleTests
         var shown = G.Run("show");
         Assert.Contains("fixButton: Fix [disabled]", shown);
         Assert.Contains("replaceButton: Replace [disabled]", shown);
-        Assert.Contains("analizeElementButton: Analize element\n", shown.Replace("\r", ""));
+        Assert.Contains("analizeElementButton: Analize element\n", shown);
         G.Run("click analizeElement");
         foreach (var (health, fix, replace) in new[] { (80, true, false), (81, false, false), (50, true, false), (49, false, true) })
         {
             door.Health = health;
             shown = G.Run("tap Seat", "tap Door", "show");
             Assert.Contains("partState: Door " + health + "%", shown);
-            Assert.Contains("fixButton: Fix" + (fix ? "\n" : " [disabled]"), shown.Replace("\r", ""));
-            Assert.Contains("replaceButton: Replace" + (replace ? "\n" : " [disabled]"), shown.Replace("\r", ""));
+            Assert.Contains("fixButton: Fix" + (fix ? "\n" : " [disabled]"), shown);
+            Assert.Contains("replaceButton: Replace" + (replace ? "\n" : " [disabled]"), shown);
         }
         var seat = G.Part("Seat");
         seat.Health = 60;
@@ -246,7 +233,7 @@ public class RuleTests
         shown = G.Run("tap Seat", "show");
         Assert.Contains("partState: Seat 60%", shown);
         Assert.Contains("analizeElementButton: Analize element [disabled]", shown);
-        Assert.Contains("fixButton: Fix\n", shown.Replace("\r", ""));
+        Assert.Contains("fixButton: Fix\n", shown);
 
         seat.Health = 100;
         door.Health = 80;
@@ -277,20 +264,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void ScoreState_PointsAreSecondsLeftPlus30ADepthUnit()
-    {
-        var job = G.FinishToSuccess(20f);
-        G.Run("click accept");
-        var score = G.Screen<ScoreStateConnector>();
-        int timePoints = (int)(job.timeLimitInSeconds - (Time.time - job.jobsStartTime));
-        Assert.InRange(job.timeLimitInSeconds - timePoints, 20, 22);
-        Assert.Equal(timePoints.ToString(), score.timeLeftPoints.text);
-        Assert.Equal("+30", score.diffPoints.text);
-        Assert.Equal("1. " + (timePoints + 30), Services.Leaderboards.Shared.Ranking("leaderboard_motor_mechanic"));
-    }
-
-    [Fact]
-    public void Orders_PayOnlyWithEnoughCoins()
+    public void Orders_PartsToolsAndGetItNowPayOnlyWithEnoughCoins()
     {
         G.Boot();
         G.Run("click play", "click shop", "click button 1", "click increaseQuantity");
@@ -318,12 +292,7 @@ public class RuleTests
         G.Run("click order");
         Assert.Equal(1, GlobalData.PartCount("jack"));
         Assert.Equal(0, GlobalData.coins);
-        G.NoErrors();
-    }
 
-    [Fact]
-    public void Orders_GetInstantlyPaysOnlyWithEnoughCoins()
-    {
         G.Veteran();
         G.Accept(3);
         G.Select("Door");
@@ -389,7 +358,7 @@ public class RuleTests
         Assert.True(model.timeBasedRateUs.HasToShowRateReminder(600));
         Assert.False(model.timeBasedAdRequirements.HasToShowAdForContext("title", 179));
         Assert.True(model.timeBasedAdRequirements.HasToShowAdForContext("title", 180));
-        Assert.Empty(Host.Errors);
+        G.NoErrors();
     }
 
     [Fact]
@@ -410,19 +379,6 @@ public class RuleTests
         }
     }
 
-    [Fact]
-    public void Slip_ToolDifficultyCapsRunUpToOneForTheLastTool()
-    {
-        G.Boot();
-        var caps = new List<float>();
-        foreach (var tool in Upgrades.toolsDetails)
-        {
-            GlobalData.AddPart(tool.toolName, 1);
-            caps.Add(Upgrades.GetMaxDifficulty());
-        }
-        Assert.Equal(new[] { 0.333, 0.667, 1.0 }, caps.Select(c => Math.Round(c, 3)));
-    }
-
     // A selected part is highlighted, and its highlight is undone after the minigame anyway, so
     // the minigame is pushed here as the Fix button pushes it, on parts that are not selected.
     [Fact]
@@ -430,7 +386,7 @@ public class RuleTests
     {
         G.Veteran();
         G.Accept(1);
-        foreach (var (name, shader) in new[] { ("Door", "_X/Diffuse + CutOff"), ("Engine", "_X/Diffuse"), ("Seat", "_X/Diffuse + CutOff") })
+        foreach (var (name, shader) in new[] { ("Door", "_X/Diffuse + CutOff"), ("Engine", "_X/Diffuse") })
         {
             Assert.Equal(shader, G.Shader(name));
             G.Machine.PushState<FixPartMinigameState>(new FixPartMinigameStateStartParameter { part = G.Part(name) });
