@@ -41,8 +41,8 @@ public static class PlayerInputInfo
     }
 
     /// <summary>
-    /// Where a pointer that is down on an area is: its touch, or else the mouse. False when the
-    /// pointer is a touch not seen this frame (position is then the mouse's).
+    /// Where a pointer that is down on an area is: its touch. False when the touch is not seen
+    /// this frame.
     /// </summary>
     internal static bool PointerPosition(int pointerId, out Vector2 position)
     {
@@ -54,9 +54,8 @@ public static class PlayerInputInfo
                 return true;
             }
         }
-        // A mouse pointer has a negative id.
-        position = Input.mousePosition;
-        return pointerId < 0;
+        position = Vector2.zero;
+        return false;
     }
 }
 

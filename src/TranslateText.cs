@@ -24,15 +24,6 @@ public class TranslateText : MonoBehaviour
     private readonly List<Func<string, string>> visitors = new List<Func<string, string>>();
     private Text label;
 
-    private void Awake()
-    {
-        // A key without a default keeps the label's own text as the default.
-        if (string.IsNullOrEmpty(defaultText) && !string.IsNullOrEmpty(translationKey))
-        {
-            defaultText = GetLabel().text;
-        }
-    }
-
     private void Update()
     {
         Refresh();

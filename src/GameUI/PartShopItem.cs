@@ -21,17 +21,6 @@ namespace GameUI
         public Text owned;
         public Button button;
 
-        private void Awake()
-        {
-            // The owned count goes in through a visitor that replaces {0}.
-            var ownedTranslator = owned != null ? owned.GetComponent<TranslateText>() : null;
-            if (ownedTranslator != null && string.IsNullOrEmpty(ownedTranslator.defaultText))
-            {
-                ownedTranslator.translationKey = "shop.owned";
-                ownedTranslator.defaultText = "owned: {0}";
-            }
-        }
-
         public void SetState(State state)
         {
             button.interactable = state == State.CAN_BUY;

@@ -17,12 +17,7 @@ namespace Mechanic
 
         private GarageCameraConfig config;
         private Transform pivot;
-
-        // Where the orbit heads (yaw, pitch, distance, target) and where the camera is now; the
-        // second follows the first over config.smoothTime.
-        private float yaw, pitch, distance;
-        private float currentYaw, currentPitch, currentDistance;
-        private Vector3 currentTarget;
+        private float yaw;
 
         private int dragFingerId;
         private Vector2 lastDragPosition;
@@ -30,16 +25,12 @@ namespace Mechanic
 
         public GarageCamera(GarageCameraConfig config, Transform pivot, Transform cameraTransform, SimpleRepeatButton dragButton)
         {
-            this.config = config ?? new GarageCameraConfig();
+            this.config = config;
             this.pivot = pivot;
             this.dragButton = dragButton;
             cameraController = cameraTransform;
             autoRotationEnabled = true;
-
-            yaw = this.config.yaw;
-            pitch = this.config.pitch;
-            distance = this.config.distance;
-            Snap();
+            Place();
         }
 
         public void ChangePivot(Transform pivot)
@@ -48,29 +39,25 @@ namespace Mechanic
         }
 
         /// <summary>
-        /// Moves to the new orbit. With resetYaw the camera also turns to the config's heading
-        /// (a part group is seen from its own side); otherwise it keeps turning from where it is.
+        /// Moves to the new orbit. With resetYaw the camera also turns back to the heading it
+        /// started from; otherwise it keeps turning from where it is.
         /// </summary>
         public void ChangeConfig(GarageCameraConfig config, bool resetYaw)
         {
-            this.config = config ?? new GarageCameraConfig();
-            pitch = this.config.pitch;
-            distance = this.config.distance;
+            this.config = config;
             if (resetYaw)
             {
-                // The nearest way round to the new heading.
-                yaw = currentYaw + Mathf.DeltaAngle(currentYaw, this.config.yaw);
+                yaw = 0f;
             }
         }
 
         public void Update()
         {
-            if (cameraController == null)
+            if (cameraController == null || pivot == null)
             {
                 return;
             }
 
-            float deltaTime = Time.unscaledDeltaTime;
             float dragDelta;
             if (ReadDrag(out dragDelta))
             {
@@ -78,48 +65,17 @@ namespace Mechanic
             }
             else if (autoRotationEnabled)
             {
-                yaw += config.autoRotationSpeed * deltaTime;
+                yaw += config.autoRotationSpeed * Time.unscaledDeltaTime;
             }
-            // Both headings drop whole turns together, so endless turning keeps them small.
-            float turns = Mathf.Floor(currentYaw / 360f) * 360f;
-            yaw -= turns;
-            currentYaw -= turns;
-
-            float blend = config.smoothTime > 0f ? 1f - Mathf.Exp(-deltaTime / config.smoothTime) : 1f;
-            currentYaw = Mathf.Lerp(currentYaw, yaw, blend);
-            currentPitch = Mathf.Lerp(currentPitch, pitch, blend);
-            currentDistance = Mathf.Lerp(currentDistance, distance, blend);
-            if (pivot != null)
-            {
-                currentTarget = Vector3.Lerp(currentTarget, Target(), blend);
-            }
+            // Whole turns are dropped, so endless turning keeps the heading small.
+            yaw = Mathf.Repeat(yaw, 360f);
             Place();
-        }
-
-        private void Snap()
-        {
-            currentYaw = yaw;
-            currentPitch = pitch;
-            currentDistance = distance;
-            if (pivot != null)
-            {
-                currentTarget = Target();
-            }
-            if (cameraController != null)
-            {
-                Place();
-            }
-        }
-
-        private Vector3 Target()
-        {
-            return pivot.position + config.targetOffset;
         }
 
         private void Place()
         {
-            Quaternion rotation = Quaternion.Euler(currentPitch, currentYaw, 0f);
-            cameraController.position = currentTarget + rotation * (Vector3.back * currentDistance);
+            Quaternion rotation = Quaternion.Euler(config.pitch, yaw, 0f);
+            cameraController.position = pivot.position + rotation * (Vector3.back * config.distance);
             cameraController.rotation = rotation;
         }
 

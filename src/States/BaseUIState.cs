@@ -23,11 +23,6 @@ namespace States
             get { return () => Manager.Get<StateMachineManager>().PopState(); }
         }
 
-        protected virtual string adsContextId
-        {
-            get { return AdsContext.ContextTypeToStringId(AdsContext.ContextType.GARAGE); }
-        }
-
         public override void StartState(StartParameter parameter)
         {
             base.StartState(parameter);
@@ -40,22 +35,9 @@ namespace States
             ApplyScreenSettings();
         }
 
-        public override void FreezeState()
-        {
-            base.FreezeState();
-            if (connector != null)
-            {
-                connector.gameObject.SetActive(false);
-            }
-        }
-
         public override void UnfreezeState()
         {
             base.UnfreezeState();
-            if (connector != null)
-            {
-                connector.gameObject.SetActive(true);
-            }
             ApplyScreenSettings();
         }
 
@@ -76,7 +58,6 @@ namespace States
             // The transition is asked for when Back is clicked, so states may set what it reads
             // after this call.
             ui.SetTopBar(topBarMode, () => topBarOnReturnTransition);
-            ui.SetBackground(hasBackground, hasBackgroundOverlay);
         }
 
         protected virtual bool CanShowAd(string contextId)
@@ -86,7 +67,7 @@ namespace States
 
         protected void TryToShowAd()
         {
-            if (CanShowAd(adsContextId))
+            if (CanShowAd(AdsContext.ContextTypeToStringId(AdsContext.ContextType.GARAGE)))
             {
                 Services.Ads.ShowInterstitial();
             }

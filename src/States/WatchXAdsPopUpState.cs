@@ -12,8 +12,8 @@ namespace States
     }
 
     /// <summary>
-    /// doAfterWatchedAd runs once the ad is watched and the coins are paid; when it is set, it is
-    /// the one that closes the popup (every caller pops it there).
+    /// doAfterWatchedAd runs once the ad is watched and the coins are paid; it is the one that
+    /// closes the popup (every caller pops it there).
     /// </summary>
     public class WatchXAdsPopUpStateStartParameter : StartParameter
     {
@@ -46,7 +46,7 @@ namespace States
         public override void StartState(StartParameter parameter)
         {
             base.StartState(parameter);
-            startParameter = parameter as WatchXAdsPopUpStateStartParameter ?? new WatchXAdsPopUpStateStartParameter();
+            startParameter = parameter as WatchXAdsPopUpStateStartParameter;
 
             int coinsForAd = Manager.Get<ModelManager>().pricing.CoinsForAd();
             connector.message.text = Manager.Get<TranslationsManager>()
@@ -71,14 +71,7 @@ namespace States
                 GlobalData.coins += Manager.Get<ModelManager>().pricing.CoinsForAd();
                 Manager.Get<CommonUIManager>().RefreshTopBarCoins();
 
-                if (parameter.doAfterWatchedAd != null)
-                {
-                    parameter.doAfterWatchedAd();
-                }
-                else
-                {
-                    Manager.Get<StateMachineManager>().PopState();
-                }
+                parameter.doAfterWatchedAd();
             });
         }
 

@@ -218,10 +218,8 @@ namespace Player
                 var typeGroup = groups.Find(t => t.groupType == g.partType);
                 if (typeGroup == null)
                 {
-                    // Seen from its side of the car: yaw 0 looks from behind, 90 from the left.
                     var p = g.Parts[0].gameobject.transform.localPosition;
-                    float yaw = p.x < -0.5f ? 90f : p.x > 0.5f ? -90f : p.z > 0f ? 180f : 0f;
-                    typeGroup = new PartTypesGroup { groupType = g.partType, parts = new PartGroup[0], depthSummarized = 20f, cameraConfig = new GarageCameraConfig { distance = p.y > 0.5f ? 3.5f : 2.5f, pitch = 50f, yaw = yaw, targetOffset = Vector3.zero } };
+                    typeGroup = new PartTypesGroup { groupType = g.partType, parts = new PartGroup[0], depthSummarized = 20f, cameraConfig = new GarageCameraConfig { distance = p.y > 0.5f ? 3.5f : 2.5f, pitch = 50f } };
                     groups.Add(typeGroup);
                 }
                 typeGroup.name = g.partType == Part.PartType.Body ? "body" : g.Parts[0].Name;
@@ -260,7 +258,7 @@ namespace Player
             var pivot = Obj("CarPivot" + index, platform.transform, new Vector3(0f, 0.1f, 0f));
             var garage = new GameObject("Garage" + index + "Config").AddComponent<GarageConfig>();
             garage.carPivot = pivot.transform;
-            garage.cameraConfig = new GarageCameraConfig { distance = 7f + index, pitch = 35f, yaw = 30f, targetOffset = new Vector3(0f, 0.5f, 0f) };
+            garage.cameraConfig = new GarageCameraConfig { distance = 7f + index, pitch = 35f };
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Player
         // Labels whose visitors fill in a number.
         static readonly Dictionary<string, string> templates = new Dictionary<string, string>
         {
-            { "analysisButtonText", "analysis (${0})" }, { "getInstantlyText", "get it now! (${0})" },
+            { "analysisButtonText", "analysis (${0})" }, { "getInstantlyText", "get it now! (${0})" }, { "owned", "owned: {0}" },
         };
 
         // The fields Unity would serialize: public or [SerializeField], not [NonSerialized], of the
@@ -107,7 +107,7 @@ namespace Player
                 f.SetValue(c, value);
                 if (value is Button) buttons[f.Name] = (Button)value;
                 string template;
-                if (value is TranslateText && templates.TryGetValue(f.Name, out template)) ((TranslateText)value).defaultText = template;
+                if (value is Component && templates.TryGetValue(f.Name, out template)) ((Component)value).GetComponent<TranslateText>().defaultText = template;
             }
         }
 

@@ -1,6 +1,6 @@
-// Stand-in for the games-services leaderboard: keeps submitted scores per board in memory and shows the ranking as text.
+// Stand-in for the games-services leaderboard: keeps submitted scores per board in memory and prints the ranking.
+using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace Services
 {
@@ -18,21 +18,19 @@ namespace Services
             scores.Add(score);
         }
 
-        public string Ranking(string boardId)
+        public void ShowRanking(string boardId)
         {
+            Console.WriteLine("Leaderboard " + boardId + ":");
             List<int> scores;
-            if (!boards.TryGetValue(boardId, out scores) || scores.Count == 0)
-                return "no scores";
+            if (!boards.TryGetValue(boardId, out scores))
+            {
+                Console.WriteLine("no scores");
+                return;
+            }
             List<int> sorted = new List<int>(scores);
             sorted.Sort((a, b) => b.CompareTo(a));
-            StringBuilder text = new StringBuilder();
             for (int n = 0; n < sorted.Count; n++)
-            {
-                if (n > 0)
-                    text.Append('\n');
-                text.Append(n + 1).Append(". ").Append(sorted[n]);
-            }
-            return text.ToString();
+                Console.WriteLine((n + 1) + ". " + sorted[n]);
         }
 
         public static void Reset()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (touches, named buttons and axes), fed by Host; the mouse stays at zero.
+// Stand-in for the Unity engine: Input (touches, named buttons and axes), fed by Host.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         public static bool GetButton(string buttonName) { bool v; return buttons.TryGetValue(buttonName, out v) && v; }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }

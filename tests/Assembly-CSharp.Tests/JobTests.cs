@@ -38,7 +38,7 @@ public class JobTests
         Assert.True(tools[0].gameObject.activeSelf);
         Assert.False(tools[1].gameObject.activeSelf);
         var cam = UnityEngine.Object.FindObjectOfType<DeactivatePlatformWhenUnderGround>().transform;
-        var target = GameObject.FindObjectOfType<GarageConfig>().carPivot.position + new Vector3(0f, 0.5f, 0f);
+        var target = GameObject.FindObjectOfType<GarageConfig>().carPivot.position;
         Assert.Equal(7f, Vector3.Distance(cam.position, target), 2); // the orbit of Garage0
         Func<float> heading = () => cam.eulerAngles.y;
         float h0 = heading();

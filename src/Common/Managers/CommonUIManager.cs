@@ -6,16 +6,12 @@ using UnityEngine;
 namespace Common.Managers
 {
     /// <summary>
-    /// The persistent UI root that screens live under, the top bar, and the screen's background
-    /// flags.
+    /// The persistent UI root that screens live under, and the top bar.
     /// </summary>
     public class CommonUIManager : Manager
     {
         private Transform _uiRoot;
         private TopBarController _topBar;
-
-        public bool hasBackground { get; private set; }
-        public bool hasBackgroundOverlay { get; private set; }
 
         public Transform uiRoot
         {
@@ -48,12 +44,6 @@ namespace Common.Managers
         public void SetTopBar(TopBarController.TopBarMode mode, Func<TopBarController.OnReturnTransition> returnTransition)
         {
             topBar.SetMode(mode, returnTransition);
-        }
-
-        public void SetBackground(bool background, bool overlay)
-        {
-            hasBackground = background;
-            hasBackgroundOverlay = overlay;
         }
 
         public void RefreshTopBarCoins(bool animate = true)

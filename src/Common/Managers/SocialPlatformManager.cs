@@ -1,5 +1,4 @@
 using Services;
-using System;
 
 namespace Common.Managers
 {
@@ -19,7 +18,7 @@ namespace Common.Managers
         }
 
         /// <summary>
-        /// Scores go to the games-services leaderboard; a ranking is printed to standard output.
+        /// Scores and the ranking go to the games-services leaderboard.
         /// </summary>
         private class GamesServicesPlatform : ISocialPlatform
         {
@@ -30,12 +29,7 @@ namespace Common.Managers
 
             public void ShowRanking(string leaderboardId)
             {
-                Console.WriteLine("Leaderboard " + leaderboardId + ":");
-                string ranking = Leaderboards.Shared.Ranking(leaderboardId);
-                if (!string.IsNullOrEmpty(ranking))
-                {
-                    Console.WriteLine(ranking.TrimEnd('\n'));
-                }
+                Leaderboards.Shared.ShowRanking(leaderboardId);
             }
         }
     }

@@ -10,15 +10,15 @@ namespace Common.Managers
     /// </summary>
     public class TimeBasedRateUsReminderModule : ModelModule
     {
-        private const string keyFirst = "rateus.first";
-        private const string keyInterval = "rateus.interval";
-        private const string prefsLastAsked = "rateus.asked";
-        private const string prefsRated = "rateus.rated";
+        private const string KEY_FIRST = "rateus.first";
+        private const string KEY_INTERVAL = "rateus.interval";
+        private const string PREFS_LAST_ASKED = "rateus.asked";
+        private const string PREFS_RATED = "rateus.rated";
 
         public override void FillModelDescription(ModelDescription descriptions)
         {
-            descriptions.AddDescription(keyFirst, 600);
-            descriptions.AddDescription(keyInterval, 1200);
+            descriptions.AddDescription(KEY_FIRST, 600);
+            descriptions.AddDescription(KEY_INTERVAL, 1200);
         }
 
         public override void OnModelDownloaded()
@@ -27,24 +27,24 @@ namespace Common.Managers
 
         public bool HasToShowRateReminder(int totalPlaytimeSeconds)
         {
-            if (PlayerPrefs.GetInt(prefsRated, 0) == 1)
+            if (PlayerPrefs.GetInt(PREFS_RATED, 0) == 1)
             {
                 return false;
             }
 
-            int lastAsked = PlayerPrefs.GetInt(prefsLastAsked, -1);
-            int due = lastAsked < 0 ? settings.GetInt(keyFirst) : lastAsked + settings.GetInt(keyInterval);
+            int lastAsked = PlayerPrefs.GetInt(PREFS_LAST_ASKED, -1);
+            int due = lastAsked < 0 ? settings.GetInt(KEY_FIRST) : lastAsked + settings.GetInt(KEY_INTERVAL);
             return totalPlaytimeSeconds >= due;
         }
 
         public void OnAsked(int totalPlaytimeSeconds)
         {
-            PlayerPrefs.SetInt(prefsLastAsked, totalPlaytimeSeconds);
+            PlayerPrefs.SetInt(PREFS_LAST_ASKED, totalPlaytimeSeconds);
         }
 
         public void OnRated()
         {
-            PlayerPrefs.SetInt(prefsRated, 1);
+            PlayerPrefs.SetInt(PREFS_RATED, 1);
         }
     }
 }

@@ -8,19 +8,19 @@ namespace Common.Managers
     /// </summary>
     public class TotalPlaytimeManager : Manager
     {
-        private const string prefsKey = "playtime.total";
+        private const string PREFS_KEY = "playtime.total";
 
         private float totalPlaytime;
 
         private void Awake()
         {
-            totalPlaytime = PlayerPrefs.GetFloat(prefsKey, 0f);
+            totalPlaytime = PlayerPrefs.GetFloat(PREFS_KEY, 0f);
         }
 
         private void Update()
         {
             totalPlaytime += Time.unscaledDeltaTime;
-            PlayerPrefs.SetFloat(prefsKey, totalPlaytime);
+            PlayerPrefs.SetFloat(PREFS_KEY, totalPlaytime);
         }
 
         public float GetTotalPlaytime()
