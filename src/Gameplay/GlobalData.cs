@@ -44,10 +44,12 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// Owned count of a part, or of a tool by its toolName (owned when above zero).
+        /// Owned count of a part, or of a tool by its toolName (owned when above zero), due
+        /// deliveries included (Update saves them away before its AddPart calls back here).
         /// </summary>
         public static int PartCount(string name)
         {
+            DeliveryData.Update();
             return PlayerPrefs.GetInt(PART_COUNT_KEY + name, 0);
         }
 

@@ -52,6 +52,7 @@ namespace States
             connector.onToolsButton = OnTools;
 
             InitGarage();
+            GameObject.FindObjectOfType<GarageConfig>().UpdateGarageUpgrades();
         }
 
         private void InitGarage()
@@ -89,6 +90,7 @@ namespace States
         public override void UnfreezeState()
         {
             base.UnfreezeState();
+            GameObject.FindObjectOfType<GarageConfig>().UpdateGarageUpgrades();
 
             // UnfreezeState can run before the connector exists, so both are checked first.
             if (garageCamera != null && connector != null)

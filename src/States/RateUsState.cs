@@ -12,7 +12,7 @@ namespace States
     /// </summary>
     public class RateUsState : BaseUIState<RateUsStateConnector>
     {
-        private const string STORE_URL = "market://details?id=com.example.motormechanic";
+        private const string STORE_URL = "market://details?id=YOUR_APP_ID";
 
         public override void StartState(StartParameter parameter)
         {

@@ -73,6 +73,7 @@ namespace States
             PlayerInputInfo.inputArea = connector.dragButton;
             partGroupView = false;
             highlightParts = new List<Part>();
+            currentSelection = null;
 
             // A new scene is built every time the state starts and published through GlobalData
             // before the camera, which reads car and garage from it, is spawned.
@@ -304,9 +305,11 @@ namespace States
 		#region highlight
 		private void EnablePartHighlight(Part part)
 		{
+			// A part already highlighted keeps its saved shaders.
+			if (highlightParts.Contains (part)) {
+				return;
+			}
 			MeshRenderer renderer = part.gameobject.GetComponent<MeshRenderer> ();
-			// Overwrites any earlier entry for the same part, so highlighting a part twice without
-			// disabling it first loses its first saved shaders.
 			previousShaders [part] = new List<Shader> ();
 
 			for (int i = 0; i < renderer.sharedMaterials.Length; i++) {

@@ -36,6 +36,9 @@ namespace Player
                     var go = Build(t, new Vector2(Screen.width, Screen.height), new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
                     var bar = go.GetComponent<TopBarController>();
                     if (bar != null) bar.coinsText.gameObject.AddComponent<AnimatedTextCounter>();
+                    // The tutorial's pages: Ok stands on the first, Buy tools on the second.
+                    var pages = go.GetComponent<States.TutorialSuccessStateConnector>();
+                    if (pages != null) { pages.okButton.transform.parent = pages.firstPage.transform; pages.buyToolsButton.transform.parent = pages.secondPage.transform; }
                     return go;
                 }));
         }

@@ -47,5 +47,7 @@ namespace UnityEngine
             }
             return Coroutine.Start(this, routine);
         }
+
+        public void StopAllCoroutines() { Coroutine.StopAll(this); }
     }
 }

@@ -32,7 +32,7 @@ public class JobTests
     public void Job02_GarageOrbitsShowsOwnedToolsAdsAndGoesBack()
     {
         G.Boot();
-        GlobalData.AddPart("jack", 1);
+        DeliveryData.AddDelivery("jack", DateTime.Now.AddSeconds(-1), 1); // due: owned
         G.Run("click play");
         var tools = GameConfig.upgradesConfig.toolsDetails;
         Assert.True(tools[0].gameObject.activeSelf);
@@ -154,6 +154,8 @@ public class JobTests
         G.Run("click back", "wait 0.5");
         Assert.False(door.interactionMenu.Opened);
         Assert.Equal(0f, Quaternion.Angle(door.DefaultRotation, door.gameobject.transform.localRotation), 1);
+        G.Run("tap Seat", "wait 0.1"); // Back highlighted the selected Door again
+        Assert.NotEqual("_X/Diffuse + Color Highlight", G.Shader("Door"));
         G.NoErrors();
     }
 
@@ -232,6 +234,9 @@ public class JobTests
         G.Run("click analizeElement", "click fix");
         Assert.Equal("FixPartMinigameState", G.Top);
         Assert.Equal(72, G.Part("Door").Health);
+        G.Run("drag dragButton 90 60 0.3", "drag dragButton -90 60 0.3", "drag dragButton 90 -60 0.3", "drag dragButton -90 -60 0.3", "drag dragButton 90 60 0.3", "drag dragButton -90 60 0.3", "click back", "wait 3");
+        Assert.Equal(72, G.Part("Door").Health); // Back in the fade abandons the fix
+        G.Run("tap Door", "click fix");
         G.Scrub();
         Assert.Contains("message: Part fixed!", G.Run("show"));
         var door = G.Part("Door");
@@ -295,7 +300,8 @@ public class JobTests
     {
         G.Veteran();
         G.Accept(1);
-        float limit = GlobalData.currentJob.timeLimitInSeconds;
+        G.Select("Seat");
+        float limit = GlobalData.currentJob.timeLimitInSeconds - (Time.time - GlobalData.currentJob.jobsStartTime);
         G.Run("wait " + (limit - 1));
         Assert.Equal("RepairCarOverviewState", G.Top);
         Assert.Contains("timer 0:00", G.Run("wait 0.9", "show"));
@@ -306,6 +312,7 @@ public class JobTests
         Assert.Equal("GarageState", G.Stack);
         Assert.Equal(500, GlobalData.coins);
         Assert.Equal(1, GlobalData.jobsDone);
+        Assert.DoesNotContain("partState", G.Run("click jobs", "click button 1", "click accept", "show"));
         G.NoErrors();
     }
 
@@ -374,6 +381,8 @@ public class JobTests
         shown = G.Run("show");
         Assert.Contains("1. toolName: Jack | button: Owned [disabled]", shown);
         Assert.Contains("2. toolName: Engine hoist | button: Buy", shown);
+        G.Run("click back");
+        Assert.True(GameConfig.upgradesConfig.toolsDetails[0].gameObject.activeSelf);
         G.NoErrors();
     }
 
@@ -485,9 +494,9 @@ public class JobTests
         G.Run("click right", "tap Seat", "click analizeElement", "click replace", "click order", "click order",
             "click getInstantly", "click use", "click accept", "click ok");
         Assert.Equal("TutorialSuccessState", G.Top);
-        Assert.Contains("[firstPage]", G.Run("show"));
+        Assert.Equal("screens: TutorialSuccessState\n  okButton: Ok\n", G.Run("show"));
         G.Run("click ok");
-        Assert.Contains("[secondPage]", G.Run("show"));
+        Assert.Equal("screens: TutorialSuccessState\n  buyToolsButton: Buy tools\n", G.Run("show"));
         G.Run("click buyTools", "wait 0.1");
         Assert.Equal("GarageState > ToolsShopState", G.Stack);
         G.NoErrors();

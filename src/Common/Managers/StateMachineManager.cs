@@ -106,6 +106,7 @@ namespace Common.Managers
 
         private static void Finish(BaseState state)
         {
+            state.StopAllCoroutines();
             state.FinishState();
             state.DestroyDependentObjects();
         }
