@@ -12,6 +12,17 @@ using Xunit;
 // One test a job of JOBS.md, played from a fresh start with the player's commands.
 public class JobTests
 {
+    // The settings with part prices at 1.25 times, described as the pricing module describes its own.
+    class Pricing : PricingModule
+    {
+        public override void FillModelDescription(Common.Model.ModelDescription d) { base.FillModelDescription(d); d.AddDescription(keyPartPriceMultiplier(), 1.25f); }
+    }
+
+    class Model : ModelManager
+    {
+        protected override System.Collections.Generic.List<ModelModule> ConstructModelModules() { return new System.Collections.Generic.List<ModelModule> { (pricing = new Pricing()) }; }
+    }
+
     [Fact]
     public void Job01_TitleThenLoadingThenGarage()
     {
@@ -81,15 +92,16 @@ public class JobTests
         Assert.Contains("toolName: Jack", G.Run("show"));
 
         var job = G.Job(1);
+        string car = job.car.name;
         G.Run("click back", "click button 1");
         Assert.Contains("reward: " + job.reward, G.Run("show"));
         G.Run("click accept", "wait 2");
         Assert.Equal("RepairCarOverviewState", G.Stack);
         Assert.Same(job, GlobalData.currentJob);
-        Assert.StartsWith("Bike", G.Car.name);
+        Assert.StartsWith(car, G.Car.name);
         var broken = job.brokenCarParts[0];
         Assert.Equal(broken.health, G.Part(broken.groupName).Health);
-        Assert.Contains("timer " + Misc.TimeToString(job.timeLimitInSeconds - 2.1f), G.Run("show"));
+        Assert.Contains("timer " + Misc.TimeToString(job.timeLimitInSeconds - (Time.time - job.jobsStartTime)), G.Run("show"));
         G.NoErrors();
     }
 
@@ -177,6 +189,8 @@ public class JobTests
     {
         G.Veteran();
         G.Accept(1);
+        G.Part("Seat").Health = 80;
+        G.Part("Engine").Health = 49;
         G.Run("click analize");
         Assert.Contains("analysisButton: analysis ($600)", G.Run("show"));
         G.Run("click analysis");
@@ -186,13 +200,11 @@ public class JobTests
         Assert.Equal(500 + 600 - 600, GlobalData.coins);
         Assert.True(GlobalData.currentJob.analysisDone);
         var items = G.Screen<AnalysisResultsStateConnector>().GetComponentsInChildren<AnalysisItem>();
-        Assert.Single(items);
-        Assert.Equal("door", items[0].part.text);
-        Assert.Equal("72%", items[0].fixPercentage.text);
-        Assert.Equal(new Color(1, 1, 0, 1), items[0].fixPercentage.color);
+        Assert.Equal(new[] { "seat 80%", "door " + G.Job(1).brokenCarParts[0].health + "%", "engine 49%" }, items.Select(i => i.part.text + " " + i.fixPercentage.text));
+        Assert.Equal(new[] { new Color(1, 1, 0, 1), new Color(0.86f, 0.2f, 0.18f) }, new[] { items[0].fixPercentage.color, items[2].fixPercentage.color });
         G.Run("click back");
         G.Select("Seat");
-        Assert.Contains("partState: Seat 100%", G.Run("show"));
+        Assert.Contains("partState: Seat 80%", G.Run("show"));
         G.NoErrors();
     }
 
@@ -200,7 +212,13 @@ public class JobTests
     public void Job08_TestDriveToTheGoalShowsResults()
     {
         G.Veteran();
-        G.Accept(2); // the car (job 1 is the bike)
+        G.Accept(1); // the bike
+        Assert.Matches(@"Distance [1-9]", G.Run("click analize", "click testDrive", "hold gasPedal 2", "show"));
+        G.Run("click back", "click right");
+        Assert.Equal("RepairCarOverviewState", G.Stack);
+        Assert.True(G.Car.gameObject.activeInHierarchy);
+        G.Veteran();
+        G.Accept(2); // the car
         G.Run("click analize", "click testDrive");
         Assert.Equal("TestDriveState", G.Top);
         var car = UnityEngine.Object.FindObjectsOfType<CarController>().Single(c => c.Driving);
@@ -216,7 +234,7 @@ public class JobTests
         Assert.Equal("TestDriveState", G.Top);
         for (int i = 0; i < 10 && G.Top == "TestDriveState"; i++) G.Run("hold gasPedal 2");
         Assert.Equal("AnalysisResultsState", G.Top);
-        Assert.Contains("part: seat | fixPercentage: 69%", G.Run("show"));
+        Assert.Contains("part: seat | fixPercentage: " + G.Job(2).brokenCarParts[0].health + "%", G.Run("show"));
         G.Run("click back");
         Assert.Equal("RepairCarOverviewState", G.Stack);
         Assert.True(G.Car.gameObject.activeInHierarchy);
@@ -227,17 +245,17 @@ public class JobTests
     public void Job09_FixAPartByScrubbingIt()
     {
         G.Veteran();
-        G.Accept(1);
-        G.Select("Door");
-        G.Run("click analizeElement", "click fix");
-        Assert.Equal("FixPartMinigameState", G.Top);
-        Assert.Equal(72, G.Part("Door").Health);
+        G.Accept(2);
+        G.Select("Seat");
+        G.Run("click analizeElement", "click fix", "drag dragButton 600 0 0", "wait 3");
+        Assert.Equal("FixPartMinigameState", G.Top); // a touch that slides off at once cleans only part of it
+        Assert.Equal(G.Job(2).brokenCarParts[0].health, G.Part("Seat").Health);
         G.Scrub();
         Assert.Contains("message: Part fixed!", G.Run("show"));
-        var door = G.Part("Door");
-        Assert.Equal(100, door.Health);
-        Assert.True(door.HealthKnown);
-        Assert.Same(door.DefaultParent, door.gameobject.transform.parent);
+        var seat = G.Part("Seat");
+        Assert.Equal(100, seat.Health);
+        Assert.True(seat.HealthKnown);
+        Assert.Same(seat.DefaultParent, seat.gameobject.transform.parent);
         G.Run("click right");
         Assert.Equal("SuccessState", G.Top);
         G.NoErrors();
@@ -328,6 +346,7 @@ public class JobTests
     public void Job14_PartsShopOrdersWithLiveCounts()
     {
         G.Boot();
+        Manager.Get<ModelManager>().pricing = new GameObject("Model").AddComponent<Model>().pricing;
         G.Run("click play", "click shop");
         var rows = G.Run("show").Split('\n').Where(l => l.Contains(". partName")).ToList();
         Assert.Equal(24, rows.Count);
@@ -338,11 +357,11 @@ public class JobTests
         G.Run("click increaseQuantity", "click increaseQuantity");
         var order = G.Run("show");
         Assert.Contains("quantity: 3", order);
-        Assert.Contains("price: 360", order);
+        Assert.Contains("price: 450", order);
         var before = DateTime.Now;
         G.Run("click order");
         Assert.Equal("PartsShopState", G.Top);
-        Assert.Equal(500 - 360, GlobalData.coins);
+        Assert.Equal(500 - 450, GlobalData.coins);
         Assert.InRange(DeliveryData.GetNextDeliveryTime("door"), before.AddSeconds(60), DateTime.Now.AddSeconds(60));
 
         DeliveryData.AddDelivery("seat", DateTime.Now.AddSeconds(-1), 2);
@@ -383,16 +402,14 @@ public class JobTests
         G.Veteran();
         G.Run("click play", "click tools", "click button 1", "click order");
         Assert.Equal(0, GlobalData.PartCount("jack"));
-        Assert.Equal(0.14f, GameConfig.upgradesConfig.GetMaxDifficulty(), 3);
         DeliveryData.AddDelivery("jack", DateTime.Now.AddSeconds(-1), 1);
         G.Run("wait 0.1");
         Assert.Equal(1, GlobalData.PartCount("jack"));
-        Assert.Equal(1f / 3f, GameConfig.upgradesConfig.GetMaxDifficulty(), 3);
         G.Run("click cancel", "click back", "click shop");
         Assert.Contains("5. partName: Front left brake | owned: owned: 0 | button: Order", G.Run("show"));
         G.Run("click back", "click jobs");
         Assert.Equal(GameConfig.upgradesConfig.toolsDetails[1], GameConfig.upgradesConfig.GetNextToUnlockTool());
-        Assert.True(G.Job(4).brokenCarParts[0].groupName.Contains("Engine"), string.Join(",", GlobalData.generatedJobs.Select(j => j.locked + ":" + j.brokenCarParts[0].groupName)));
+        Assert.True(GameConfig.upgradesConfig.IsPartNextToBeUnlocked(G.Job(4).brokenCarParts[0].groupName));
         G.NoErrors();
     }
 

@@ -50,6 +50,7 @@ public class PartsTests
         Leaf g = new Leaf(S), h = new Leaf(R);
         var parallel = new ParallelNode(g, h);
         parallel.Update();
+        Assert.Equal(F, parallel.status);
         parallel.Update();
         Assert.Equal(2, g.ticks);
         Assert.Equal(2, h.ticks);
@@ -105,6 +106,8 @@ public class PartsTests
         var fps = AvgFPS.instance;
         Game.Frames(150);
         Assert.Equal(60f, fps.fps, 0);
+        Host.RunFrame(1f / 30f);
+        Assert.Equal(54.5f, fps.fps, 1); // a tenth of the way to the slower frame
         for (int n = 0; n < 150; n++) Host.RunFrame(1f / 30f);
         Assert.Equal(30f, fps.fps, 0);
     }

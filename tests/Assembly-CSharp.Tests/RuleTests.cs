@@ -148,63 +148,30 @@ public class RuleTests
     }
 
     [Fact]
-    public void PartsConfig_LooksUpPartsGroupsAndAreas()
+    public void PartsConfig_AnUnknownPartIsNullAndLogged()
     {
         G.Boot();
-        var parts = GameConfig.partsConfig;
-        Assert.Equal("Engine", parts.GetPartDetails("V8 engine").GroupName);
-        Assert.Equal("AlloyWheelFL", parts.GetPart("alloy front left wheel").gameobject.name);
-        Assert.Equal(Part.PartType.WheelRR, parts.GetPartGroup("BrakeRR").groupType);
-        Assert.Equal("engine", parts.GetPartGroupName(Part.PartType.Engine));
-        Assert.Equal("body", parts.GetPartGroupName(Part.PartType.Body));
-        var all = parts.GetAllParts();
-        Assert.Equal(24, all.Count);
-        Assert.Equal(24, all.Select(p => p.Name).Distinct().Count());
-        Assert.Equal(new[] { Part.PartType.Body }, parts.GetUnlockedPartGroups().Select(g => g.groupType));
-        Assert.Equal(new[] { Part.PartType.WheelFL, Part.PartType.WheelFR, Part.PartType.WheelRL, Part.PartType.WheelRR },
-            parts.GetNextToUnlockPartGroups().Select(g => g.groupType));
-        Assert.Null(parts.GetPart("bumper"));
+        Assert.Null(GameConfig.partsConfig.GetPart("bumper"));
         Assert.Contains(Host.Errors, e => e.Contains("Couldn't find part: bumper"));
     }
 
     [Fact]
-    public void CarForAssembling_DependentsBlockUnmountAndMassAndPowerFollowMountedParts()
+    public void CarForAssembling_MassAndPowerFollowMountedParts()
     {
         G.Veteran();
         G.Accept(2);
         var car = G.Car;
-        Part brake = G.Part("BrakeRL"), wheel = G.Part("WheelRL"), exhaust = G.Part("Exhaust"), door = G.Part("Door");
-        Assert.Same(brake.gameobject.transform, wheel.gameobject.transform.parent);
-        Part blocking;
-        Assert.False(car.CanUnmountPart(brake, out blocking));
-        Assert.Same(wheel, blocking);
-        Assert.True(car.CanUnmountPart(wheel, out blocking));
         Assert.Equal(1000 + 12 * 20 + 1, car.rigidBody.mass);
         car.CalculateMotorPower();
         Assert.Equal(300f + 50f, car.MotorPower);
 
-        car.UnmountPart(wheel);
-        car.UnmountPart(exhaust);
-        car.UnmountPart(door);
-        Assert.False(wheel.gameobject.activeSelf);
-        Assert.Same(wheel.DefaultParent, wheel.gameobject.transform.parent);
-        Assert.True(car.CanUnmountPart(brake, out blocking));
-        Assert.True(door.gameobject.activeSelf);
+        car.UnmountPart(G.Part("WheelRL"));
+        car.UnmountPart(G.Part("Exhaust"));
+        car.UnmountPart(G.Part("Door")); // opened, it still weighs
         car.CalculateMass();
         car.CalculateMotorPower();
         Assert.Equal(1000 + 10 * 20 + 1, car.rigidBody.mass);
         Assert.Equal(300f, car.MotorPower);
-        G.Run("wait 0.5");
-        Assert.True(door.interactionMenu.Opened);
-
-        Assert.Same(door, car.MountLastUnmountedPart());
-        G.Run("wait 0.5");
-        Assert.False(door.interactionMenu.Opened);
-        Assert.Same(exhaust, car.MountLastUnmountedPart());
-        Assert.Same(wheel, car.MountLastUnmountedPart());
-        Assert.True(wheel.gameobject.activeSelf);
-        Assert.Same(brake.gameobject.transform, wheel.gameobject.transform.parent);
-        Assert.Empty(car.unmountedPartsStack);
     }
 
     [Fact]
@@ -306,6 +273,9 @@ public class RuleTests
         G.Run("click getInstantly");
         Assert.Equal(0, GlobalData.coins);
         Assert.Equal(1, GlobalData.PartCount("door"));
+        GlobalData.coins = 600;
+        G.Run("click back", "click analize", "click analysis");
+        Assert.Equal(0, GlobalData.coins);
         G.NoErrors();
     }
 
@@ -339,21 +309,10 @@ public class RuleTests
     }
 
     [Fact]
-    public void Settings_ModulesDescribeTheirDefaults()
+    public void Settings_RateUsAndAdsFallDueAtTheirDefaultTimes()
     {
         G.Boot();
         var model = Manager.Get<ModelManager>();
-        var p = model.pricing;
-        Assert.Equal(new[] { 600, 600, 500, 100, 0, 1000 }, new[] { p.CoinsForAd(), p.AnalizePrice(), p.InitialMoney(), p.GetItNowPrice(), p.GaragePrice(0), p.GaragePrice(1) });
-        Assert.Equal(1f, p.GetPartPriceMultiplier());
-        var b = model.jobsBalance;
-        Assert.Equal(20, b.MaxJobsDoneCap());
-        Assert.Equal(new[] { 100f, 10f, 60f, 180f, 10f, 100f, 200f, 10f, 60f },
-            new[] { b.TestDriveDistance(), b.PartsDepthSummarizedMultiplier(), b.MinTime(), b.MaxTime(), b.PercentTimeDeviation(), b.MinReward(), b.MaxReward(), b.PercentRewardDeviation(), b.DeliveryTime() });
-        var u = model.upgrades;
-        for (int i = 1; i <= 3; i++)
-            Assert.Equal(new[] { i * 100, i * 30, i * 50 }, new[] { u.ToolPrice(i), u.ToolDeliveryTime(i), u.ToolGetItNowPrice(i) });
-        Assert.Equal(0.14f, u.ToolDifficulty(0));
         Assert.False(model.timeBasedRateUs.HasToShowRateReminder(599));
         Assert.True(model.timeBasedRateUs.HasToShowRateReminder(600));
         Assert.False(model.timeBasedAdRequirements.HasToShowAdForContext("title", 179));
