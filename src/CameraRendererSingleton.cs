@@ -106,6 +106,7 @@ public class	CameraRendererSingleton : MonoBehaviourSingleton<CameraRendererSing
 		{
 			if (renderSets [n].deathCondition ())
 			{
+				Destroy (renderSets [n].renderedTexture);
 				renderSets [n].renderedTexture = null;
 				Destroy (renderSets [n].cam.gameObject);
 				renderSets.RemoveAt (n);

@@ -73,6 +73,7 @@ public class CarController : MonoBehaviour
 			if (Wheel.wheelCollider == null)
 			{
 				Error("Assign wheel colliders to wheels");
+				continue;
 			}
 
 			// Uses 50 substeps below and above a 50 m/s threshold, so the substep count is the
@@ -93,10 +94,15 @@ public class CarController : MonoBehaviour
 	{
 		Driving = false;
 		Braking = true;
+		// Drive no longer runs, so a held gas pedal's torque is dropped here.
+		foreach (Wheel Wheel in AllWheels)
+		{
+			Wheel.wheelCollider.motorTorque = 0;
+		}
 	}
 
 	/// <summary>
-	/// Logs the message and disables the component so Update stops running. It does not throw.
+	/// Logs the message and disables the component so FixedUpdate stops running. It does not throw.
 	/// </summary>
 	private void Error(string msg)
 	{
@@ -109,7 +115,8 @@ public class CarController : MonoBehaviour
 		Driving = true;
 	}
 
-	private void Update()
+	// Forces and torques go in at the physics step, so handling does not depend on the frame rate.
+	private void FixedUpdate()
 	{
 		// Converts m/s to km/h and truncates. For example, 10 m/s gives 36, and 2.99 m/s (10.76
 		// km/h) gives 10.
@@ -133,7 +140,7 @@ public class CarController : MonoBehaviour
 			}
 		}
 
-		// Wheel meshes follow the colliders every frame, including while parked.
+		// Wheel meshes follow the colliders every step, including while parked.
 		PoseWheels();
 	}
 
@@ -159,22 +166,18 @@ public class CarController : MonoBehaviour
 	private void AntiRoll()
 	{
 		// Travel is how far the wheel hangs below the collider, as a fraction of
-		// suspensionDistance: 0 is fully compressed, 1 is fully extended.
+		// suspensionDistance: 0 is fully compressed, 1 is fully extended, as a wheel off the ground.
 		WheelFL.Grounded = WheelFL.wheelCollider.GetGroundHit(out WheelFL.wheelHit);
-		if (WheelFL.Grounded)
-			WheelFL.Travel = (-WheelFL.wheelCollider.transform.InverseTransformPoint(WheelFL.wheelHit.point).y - WheelFL.wheelCollider.radius) / WheelFL.wheelCollider.suspensionDistance;
+		WheelFL.Travel = WheelFL.Grounded ? (-WheelFL.wheelCollider.transform.InverseTransformPoint(WheelFL.wheelHit.point).y - WheelFL.wheelCollider.radius) / WheelFL.wheelCollider.suspensionDistance : 1f;
 
 		WheelFR.Grounded = WheelFR.wheelCollider.GetGroundHit(out WheelFR.wheelHit);
-		if (WheelFR.Grounded)
-			WheelFR.Travel = (-WheelFR.wheelCollider.transform.InverseTransformPoint(WheelFR.wheelHit.point).y - WheelFR.wheelCollider.radius) / WheelFR.wheelCollider.suspensionDistance;
+		WheelFR.Travel = WheelFR.Grounded ? (-WheelFR.wheelCollider.transform.InverseTransformPoint(WheelFR.wheelHit.point).y - WheelFR.wheelCollider.radius) / WheelFR.wheelCollider.suspensionDistance : 1f;
 
 		WheelRL.Grounded = WheelRL.wheelCollider.GetGroundHit(out WheelRL.wheelHit);
-		if (WheelRL.Grounded)
-			WheelRL.Travel = (-WheelRL.wheelCollider.transform.InverseTransformPoint(WheelRL.wheelHit.point).y - WheelRL.wheelCollider.radius) / WheelRL.wheelCollider.suspensionDistance;
+		WheelRL.Travel = WheelRL.Grounded ? (-WheelRL.wheelCollider.transform.InverseTransformPoint(WheelRL.wheelHit.point).y - WheelRL.wheelCollider.radius) / WheelRL.wheelCollider.suspensionDistance : 1f;
 
 		WheelRR.Grounded = WheelRR.wheelCollider.GetGroundHit(out WheelRR.wheelHit);
-		if (WheelRR.Grounded)
-			WheelRR.Travel = (-WheelRR.wheelCollider.transform.InverseTransformPoint(WheelRR.wheelHit.point).y - WheelRR.wheelCollider.radius) / WheelRR.wheelCollider.suspensionDistance;
+		WheelRR.Travel = WheelRR.Grounded ? (-WheelRR.wheelCollider.transform.InverseTransformPoint(WheelRR.wheelHit.point).y - WheelRR.wheelCollider.radius) / WheelRR.wheelCollider.suspensionDistance : 1f;
 
 		// Example: FL 0.6 and FR 0.4 with a force of 1000 give 200. The more extended FL is pushed
 		// down by 200 and FR is lifted by 200.

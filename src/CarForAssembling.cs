@@ -188,6 +188,12 @@ public class CarForAssembling : MonoBehaviour
 		{
 			foreach (Part part in group.Parts)
 			{
+				// Entries with no object are skipped, as PreparePartGroups skips them.
+				if (part.gameobject == null)
+				{
+					continue;
+				}
+
 				part.DefaultParent = part.gameobject.transform.parent;
 				part.DefaultRotation = part.gameobject.transform.localRotation;
 				part.DefaultPosition = part.gameobject.transform.localPosition;
@@ -335,14 +341,16 @@ public class CarForAssembling : MonoBehaviour
 	//Unmount the part from the car
 	public void UnmountPart(Part part)
 	{
-		// An openable part only toggles open or closed here and stays active, yet it is still
-		// pushed onto the stack below.
+		// An openable part only toggles open or closed here and stays active. Opening pushes it
+		// onto the stack below; closing takes it off, as there is nothing left to undo.
 		if (part.interactionMenu.interactionType == InteractionMenu.InteractionType.Opening)
 		{
 			//Closeable parts should be closed before they could be unmounted
 			if (part.interactionMenu.Opened)
 			{
 				StartCoroutine(ClosePart(part));
+				unmountedPartsStack = new Stack<Part>(unmountedPartsStack.Where(p => p != part).Reverse());
+				return;
 			}
 			else
 			{

@@ -104,7 +104,9 @@ namespace Mechanic
 
         private bool IsHitObjectAPart(GameObject hitObject)
         {
-            return hitObject.transform.IsChildOf(car.transform);
+            // Colliders under the car that belong to no part group (a part's child, the root) are
+            // not parts.
+            return hitObject.transform.IsChildOf(car.transform) && GetPart(hitObject) != null;
         }
 
         private bool IsHitObjectBodyPart(GameObject hitObject)

@@ -63,6 +63,7 @@ namespace States
 		private Vector3 startScale;
 		private Transform startParent;
 		private int startLayer;
+		private bool startConvex;
 		private Camera partCamera;
 		private GameObject partGO;
 		private Mechanic.CleanInput playerInput;
@@ -111,6 +112,7 @@ namespace States
             partGO.SetLayerRecursively(LayerMask.NameToLayer("Render"));
 
             var meshCollider = partGO.GetOrCreateNew<MeshCollider>();
+            startConvex = meshCollider.convex;
             meshCollider.sharedMesh = partGO.GetComponent<MeshFilter>().sharedMesh;
             // Convex collider for the raycasts CleanInput makes against the part.
             meshCollider.convex = true;
@@ -313,7 +315,7 @@ namespace States
 			partGO.transform.position = startPosition;
 			partGO.transform.rotation = Quaternion.Euler(startRotation);
 			partGO.transform.localScale = startScale;
-			partGO.GetComponent<MeshCollider>().convex = true;
+			partGO.GetComponent<MeshCollider>().convex = startConvex;
 			partGO.SetLayerRecursively(startLayer);
 			GlobalData.repairCarScene.EnableAll (true);
 			
@@ -331,6 +333,9 @@ namespace States
 			{
 				// Relies on the material count being unchanged since InitPartColoringShader.
 				meshRenderer.sharedMaterials[i].shader = startShaders[i];
+				// The damage textures made for this run go with it.
+				Destroy(meshRenderer.sharedMaterials[i].GetTexture("_ColorTex"));
+				Destroy(meshRenderer.sharedMaterials[i].GetTexture("_FixedTex"));
 			}
 		}
 	}

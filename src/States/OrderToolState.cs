@@ -116,15 +116,15 @@ namespace States
         }
 
         /// <summary>
-        /// Without a pending delivery, this only greys the button by affordability. The first time
-        /// it sees a pending delivery, it rewires the button to instant delivery, and that switch
-        /// never reverses on this screen.
+        /// Without a pending delivery, this greys the button by affordability, or for good once the
+        /// delivery it was switched for has arrived. The first time it sees a pending delivery, it
+        /// rewires the button to instant delivery, and that switch never reverses on this screen.
         /// </summary>
         void UpdateOrderButton()
         {
             if (Gameplay.DeliveryData.HasDelivery(startParameter.tool.toolName) == false)
             {
-                bool enable = Gameplay.GlobalData.coins >= toolPrice;
+                bool enable = Gameplay.GlobalData.coins >= toolPrice && isOrdered == false;
                 connector.EnableOrderButton(enable);
             }
             else

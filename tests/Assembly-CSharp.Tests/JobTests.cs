@@ -230,6 +230,12 @@ public class JobTests
         G.Run("hold gasPedal 2", "drag steeringWheel 80 0 0.5");
         Assert.True(Vector3.Distance(start, car.transform.position) > 3f);
         Assert.Matches(@"distanceText: Distance [1-9]\d*/100", G.Run("show"));
+        var body = car.GetComponent<Rigidbody>();
+        float speed = body.velocity.magnitude;
+        Host.RunFrame(0.02f);
+        float slowed = speed - (speed = body.velocity.magnitude);
+        for (int i = 0; i < 20; i++) Host.RunFrame(0.001f);
+        Assert.Equal(slowed, speed - body.velocity.magnitude, slowed / 10.0); // one physics step slows it alike at any frame rate
         G.Run("click back");
         Assert.Contains("Are you sure you want to leave?", G.Run("show"));
         G.Run("click left");
@@ -410,11 +416,14 @@ public class JobTests
     public void Job16_DeliveriesArriveAndToolsUnlock()
     {
         G.Veteran();
-        G.Run("click play", "click tools", "click button 1", "click order");
+        G.Run("click play", "click tools", "click button 1", "click order", "wait 0.1");
         Assert.Equal(0, GlobalData.PartCount("jack"));
+        PlayerPrefs.SetString("deliveries", ""); // the order falls due while its screen is open
         DeliveryData.AddDelivery("jack", DateTime.Now.AddSeconds(-1), 1);
         G.Run("wait 0.1");
         Assert.Equal(1, GlobalData.PartCount("jack"));
+        Assert.Contains("orderButton: get it now! ($50) [disabled]", G.Run("show", "click order"));
+        Assert.Equal(400, GlobalData.coins);
         G.Run("click cancel", "click back", "click shop");
         Assert.Contains("5. partName: Front left brake | owned: owned: 0 | button: Order", G.Run("show"));
         G.Run("click back", "click jobs");

@@ -47,13 +47,12 @@ public class PartsTests
         selector.Update();
         Assert.Equal(F, selector.status);
 
-        Leaf g = new Leaf(S), h = new Leaf(R);
+        Leaf g = new Leaf(S), h = new Leaf(R, S, F);
         var parallel = new ParallelNode(g, h);
-        parallel.Update();
-        Assert.Equal(F, parallel.status);
-        parallel.Update();
-        Assert.Equal(2, g.ticks);
-        Assert.Equal(2, h.ticks);
+        var seen = new List<Status>();
+        for (int n = 0; n < 3; n++) { parallel.Update(); seen.Add(parallel.status); }
+        Assert.Equal(new[] { R, S, F }, seen);
+        Assert.Equal(new[] { 3, 3 }, new[] { g.ticks, h.ticks });
 
         Leaf i = new Leaf(R, S), j = new Leaf(F);
         var loop = new LoopNode(i, j);
@@ -96,6 +95,7 @@ public class PartsTests
         firstGone = true;
         Game.Frames(2);
         Assert.Equal(new[] { 1.5f }, renderer.GetComponentsInChildren<Camera>().Select(c => c.transform.position.x));
+        Assert.True(texture == null); // released with its set
         G.NoErrors();
     }
 

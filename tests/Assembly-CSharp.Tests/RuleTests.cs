@@ -159,6 +159,10 @@ public class RuleTests
     public void CarForAssembling_MassAndPowerFollowMountedParts()
     {
         G.Veteran();
+        foreach (var last in GameConfig.instance.cars.Select(c => c.GetComponent<CarForAssembling>().PartGroups.Last()))
+        {
+            last.Parts = last.Parts.Append(new Part { Name = last.Parts[0].Name }).ToArray(); // an entry with no object
+        }
         G.Accept(2);
         var car = G.Car;
         Assert.Equal(1000 + 12 * 20 + 1, car.rigidBody.mass);

@@ -59,22 +59,28 @@ namespace Common.BehaviourTrees
 		}
 		
 		/// <summary>
-		/// Every child updates each tick, with no early exit.
+		/// Every child updates each tick, with no early exit. Any FAILURE fails the node; else any
+		/// RUNNING child keeps it RUNNING; else it succeeds.
 		/// </summary>
 		public override void Update()
 		{
-			bool anyRunning = true;
+			bool anyRunning = false;
+			bool anyFailed = false;
 			for (int i = 0; i < children.Count; ++i)
 			{
 				Node child = children[i];
 				child.Update();
 				
-				if (child.status != Status.RUNNING)
+				if (child.status == Status.RUNNING)
 				{
-					anyRunning = false;
+					anyRunning = true;
+				}
+				else if (child.status == Status.FAILURE)
+				{
+					anyFailed = true;
 				}
 			}
-			status = anyRunning ? Status.SUCCESS : Status.FAILURE;
+			status = anyFailed ? Status.FAILURE : (anyRunning ? Status.RUNNING : Status.SUCCESS);
 		}
 	}
 

@@ -52,6 +52,7 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         internal Renderer owner;
 
         public Material(Shader shader)
@@ -63,13 +64,14 @@ namespace UnityEngine
         {
             shader = source.shader;
             colors = new Dictionary<string, Color>(source.colors);
+            textures = new Dictionary<string, Texture>(source.textures);
         }
 
         public Shader shader { get; set; }
 
         public Color color { set { SetColor("_Color", value); } }
 
-        // Textures are not kept: nothing reads them back.
+        // The main texture is not kept: nothing reads it back.
         public Texture mainTexture { set { } }
 
         // An unset colour reads white, as the shaders' defaults are.
@@ -81,7 +83,13 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { colors[name] = value; }
 
-        public void SetTexture(string name, Texture value) { }
+        public void SetTexture(string name, Texture value) { textures[name] = value; }
+
+        public Texture GetTexture(string name)
+        {
+            Texture t;
+            return textures.TryGetValue(name, out t) ? t : null;
+        }
     }
 
     public class Shader : Object
