@@ -268,7 +268,7 @@ public class CarController : MonoBehaviour
 			{
 				// MotorTorque is copied from the assembled car by
 				// TransferMotorPowerToCarController.
-				Wheel.wheelCollider.motorTorque = MotorTorque * 1;
+				Wheel.wheelCollider.motorTorque = MotorTorque;
 			}
 			else
 			{

@@ -10,9 +10,9 @@ public class CarTuningCamera : MonoBehaviour
 	public enum CameraType {Free, Follow};				
 	public CameraType cameraType;
 	private Transform Target;							//Current target of the camera
-	private Transform m_target;
+	private Transform MainTarget;
 	private Vector3 SmoothMovingTarget;
-	private float DistanceCam1;				
+	private float CurrentDistanceCam;				
 	public float MinDistance = 3f;						//Minimal distance to the target
 	public float MaxDistance = 4;						//Maximal distance to the target
 	private float DistanceCam;							//Distance to the target
@@ -27,7 +27,7 @@ public class CarTuningCamera : MonoBehaviour
 	{
 		// Target must already be set through ChangeMainTarget or ChangeTarget before Start runs.
 		SmoothMovingTarget = Target.position;
-		DistanceCam = DistanceCam1 = MaxDistance;
+		DistanceCam = CurrentDistanceCam = MaxDistance;
 		rotX = -150;
 		rotY = 10;
 	}
@@ -61,8 +61,8 @@ public class CarTuningCamera : MonoBehaviour
 	public void ChangeMainTarget(Transform target)
 	{
 		Target = target;
-		// Only this method sets m_target, so the follow camera ignores ChangeTarget.
-		m_target = Target;
+		// Only this method sets MainTarget, so the follow camera ignores ChangeTarget.
+		MainTarget = Target;
 	}
 
 	//Realization of the free camera
@@ -86,28 +86,28 @@ public class CarTuningCamera : MonoBehaviour
 		SmoothMovingTarget = Vector3.Lerp(SmoothMovingTarget, Target.position, Time.deltaTime * 10);
 		DistanceCam -= Input.GetAxis("Mouse ScrollWheel") * MouseScrollSpeed;
 		DistanceCam = Mathf.Clamp(DistanceCam, MinDistance, MaxDistance);
-		// DistanceCam is the goal distance and DistanceCam1 eases toward it.
-		DistanceCam1 = Mathf.Lerp(DistanceCam1, DistanceCam, 7f * Time.deltaTime);
+		// DistanceCam is the goal distance and CurrentDistanceCam eases toward it.
+		CurrentDistanceCam = Mathf.Lerp(CurrentDistanceCam, DistanceCam, 7f * Time.deltaTime);
 		
 		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(rotY, rotX, 0), Time.deltaTime * 20);
-		transform.position = SmoothMovingTarget + transform.rotation * new Vector3(0, 0, -DistanceCam1);
+		transform.position = SmoothMovingTarget + transform.rotation * new Vector3(0, 0, -CurrentDistanceCam);
 	}
 
 	//Realization of the following camera
 	public void DoFollowCamera()
 	{
-		if (m_target == null) {
+		if (MainTarget == null) {
 			return;
 		}
 
 		cameraType = CameraType.Follow;
 
 		// Yaw trails the car's heading with 0.3 s smoothing.
-		RotAngle = Mathf.SmoothDampAngle(RotAngle, m_target.eulerAngles.y, ref VelY, .3f);
-		DistanceCam1 = Mathf.SmoothDampAngle(DistanceCam1, FollowDistance, ref VelZ, 0);
+		RotAngle = Mathf.SmoothDampAngle(RotAngle, MainTarget.eulerAngles.y, ref VelY, .3f);
+		CurrentDistanceCam = Mathf.SmoothDampAngle(CurrentDistanceCam, FollowDistance, ref VelZ, 0);
 		
-		transform.LookAt (m_target.position);
+		transform.LookAt (MainTarget.position);
 		
-		transform.position = m_target.position + Quaternion.Euler(0, RotAngle, 0) * new Vector3(0, FollowHeight, -DistanceCam1);
+		transform.position = MainTarget.position + Quaternion.Euler(0, RotAngle, 0) * new Vector3(0, FollowHeight, -CurrentDistanceCam);
 	}
 }

@@ -78,9 +78,7 @@ namespace Mechanic
                     // half of hitDist, t is 0.5.
                     float t = (1 - (dist / hitDist));                  
                     t *= PAINT_SPEED;
-                    var nextColor = Easing.EaseColor(EaseType.InSine, c, clean, t, true, 1f, 1f);
-
-                    colors[i] = nextColor;
+                    colors[i] = Easing.EaseColor(EaseType.InSine, c, clean, t, true, 1f, 1f);
                 }
 
                 else

@@ -59,10 +59,10 @@ namespace Mechanic {
         public static void ClearInitialScene() {
             Scene initial = SceneManager.GetSceneByName("Initial");
             var objects = initial.GetRootGameObjects();
-            foreach(var i in objects) {
+            foreach(var root in objects) {
                 // Destroy is deferred to the end of the frame, so these objects still exist for
                 // the rest of this call.
-                Object.Destroy(i);
+                Object.Destroy(root);
             }
         }
     }

@@ -48,8 +48,7 @@ namespace Mechanic
 
             // difficulty is uniform in [0, max difficulty]. With a max of 0.5 and a roll of 0.4,
             // difficulty is 0.2.
-            float deltaDifficutly = Random.value;
-            newJob.difficulty = deltaDifficutly * GameConfig.upgradesConfig.GetMaxDifficulty();
+            newJob.difficulty = Random.value * GameConfig.upgradesConfig.GetMaxDifficulty();
 
             // Total dependency depth the broken parts must add up to. With difficulty 0.2 and a
             // multiplier of 10, the result is 1 + 2 = 3.
@@ -242,7 +241,7 @@ namespace Mechanic
                 BrokenPart brokenPart = new BrokenPart();
                 brokenPart.groupName = pgName;
                 // Health is a whole number from 0 to 80, so a broken part is never at full health.
-                brokenPart.health = Mathf.RoundToInt(UnityEngine.Random.Range(0f, 80f));
+                brokenPart.health = Mathf.RoundToInt(UnityEngine.Random.Range(0f, GameConfig.PART_NEEDS_FIXING_THRESHOLD));
                 brokenPart.partGroup = takenParts[pgName];
                 brokenCarParts.Add(brokenPart);
             }
@@ -282,8 +281,7 @@ namespace Mechanic
             // be slightly negative.
             float rewardWithoutBase = job.reward- min - CalculateBaseReward(job.brokenCarParts);
             float blendInRange = rewardWithoutBase / range;
-            float rarity = Easing.Ease(EaseType.InQuad, 0f, 1f, blendInRange );
-            return rarity;
+            return Easing.Ease(EaseType.InQuad, 0f, 1f, blendInRange );
         }
 
         private static Part GetActivePart(PartGroup partGroup)
@@ -378,7 +376,7 @@ namespace Mechanic
             brokenPart.partGroup = partGroup.parts.First(p => p.GroupName.Contains("Seat"));
             brokenPart.groupName = brokenPart.partGroup.GroupName;
             // Health is from 0 to 49, lower than in normal jobs.
-            brokenPart.health = (int) (Random.value * 50);
+            brokenPart.health = (int) (Random.value * GameConfig.PART_NEEDS_REPLACING_THRESHOLD);
             newJob.brokenCarParts = new List<BrokenPart>() {brokenPart};
 
             newJob.depthSummarized = depthSummarized;

@@ -19,7 +19,7 @@ namespace Mechanic
 		private CurrentInputInfo inputInfo;
 		private Vector3 lastInput;
 
-		private bool isMoving;
+		private bool isTouching;
 
 		private Vector2 startPosition;
 
@@ -41,16 +41,16 @@ namespace Mechanic
 			inputInfo = PlayerInputInfo.inputInfo;
 			if(inputInfo.TouchDetected())
 			{
-				if(!isMoving)
+				if(!isTouching)
 				{
 					startPosition = inputInfo.position.XY();
-					isMoving = true;
+					isTouching = true;
 				}
 				lastInput = inputInfo.position;
 				return;
 			}
 
-			if(isMoving)
+			if(isTouching)
 			{
 				var pos = lastInput.XY();
 				var normalizedPos = new Vector2(pos.x/Screen.width, pos.y/Screen.height);
@@ -60,7 +60,7 @@ namespace Mechanic
 				{
                     CheckRaycast();
 				}
-				isMoving = false;
+				isTouching = false;
 			}
 		}
 

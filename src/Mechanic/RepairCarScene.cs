@@ -92,8 +92,7 @@ namespace Mechanic
 			// health, not to the prefab.
 			job.car = car.gameObject;
 
-			CarColorVariation colorVariation = Gameplay.GlobalData.currentJob.colorVariation;
-			Misc.ApplyColorToCar(car.gameObject, colorVariation);
+			Misc.ApplyColorToCar(car.gameObject, Gameplay.GlobalData.currentJob.colorVariation);
 
 			// Only vertical movement is left free.
 			car.rigidBody.constraints = RigidbodyConstraints.FreezePositionX | 

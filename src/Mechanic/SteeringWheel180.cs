@@ -71,14 +71,13 @@ namespace Mechanic
 			// never sweeps the long way round. Example: a target of 350 eases to 360, not 0.
 			float targetAngle = currentTargetWheelAngle < 180 ? 0 : 360;
 			// Fraction of the return duration elapsed since release.
-			float dt = (Time.realtimeSinceStartup - rotationEndTime)/wheelReturnDuration;
-			steeringWheelImage.transform.eulerAngles = Vector3.forward * Easing.Ease(wheelReturnEaseType, currentTargetWheelAngle, targetAngle, dt);
+			float returnProgress = (Time.realtimeSinceStartup - rotationEndTime)/wheelReturnDuration;
+			steeringWheelImage.transform.eulerAngles = Vector3.forward * Easing.Ease(wheelReturnEaseType, currentTargetWheelAngle, targetAngle, returnProgress);
 		}
 
 		private void ApplyTouchStartToWheelAngle()
 		{
-			float currentTouchAngle = GetCurrentTouchAngle();
-			lastTouchAngle = currentTouchAngle;
+			lastTouchAngle = GetCurrentTouchAngle();
 			currentTargetWheelAngle = steeringWheelImage.transform.eulerAngles.z;
 		}
 
@@ -140,8 +139,7 @@ namespace Mechanic
 			}
 			// Maps the angle to about -1..1. Example: 90 gives -0.5, and 270 (read as -90) gives
 			// 0.5.
-			float percent = -angle/180;
-			return percent;
+			return -angle/180;
 		}
 	}
 }

@@ -46,8 +46,7 @@ namespace Mechanic
                 return true;
             }
 
-            bool isUnlocked = tools.All(t => GlobalData.PartCount(t.toolName) > 0);
-            return isUnlocked;
+            return tools.All(t => GlobalData.PartCount(t.toolName) > 0);
         }
         
         /// <summary>
@@ -62,9 +61,7 @@ namespace Mechanic
             {
                 return false;
             }
-            bool isBeingUnlocked = tool.unlockedPartGroups.Contains(part);
-            
-            return isBeingUnlocked;
+            return tool.unlockedPartGroups.Contains(part);
         }
         
         public bool AllToolsUnlocked()

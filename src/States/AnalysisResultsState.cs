@@ -69,7 +69,7 @@ namespace States
 					// every part name, inactive ones included.
 					var icon = GameConfig.partsConfig.GetPart(part.Name).Icon;
 					var partName = Misc.GetPartNameFromTranslations(part);
-                    if (part.gameobject.activeSelf && part.Health <= 80)
+                    if (part.gameobject.activeSelf && part.Health <= GameConfig.PART_NEEDS_FIXING_THRESHOLD)
                         connector.AddItem(icon, partName, part.Health);
                 }
 			}
@@ -87,17 +87,17 @@ namespace States
 		
 		public void AddItem(Sprite icon, string partName, int percentage) 
 		{
-			var item = Instantiate(analysisItem, analysisParent.transform, false) as GameObject;
+			var item = Instantiate(analysisItem, analysisParent.transform, false);
             var itemView = item.GetComponent<AnalysisItem>();
             itemView.icon.sprite = icon;
             itemView.part.text = partName;
             itemView.fixPercentage.text = percentage.ToString() + "%";
             // Colour bands: below 50 red, 50 to 80 yellow, above 80 green.
-            if(percentage < 50)
+            if(percentage < GameConfig.PART_NEEDS_REPLACING_THRESHOLD)
             {
                 itemView.fixPercentage.color = Common.Managers.Manager.Get<ColorManager>().GetColorForCategory(ColorManager.ColorCategory.FONT_COLOR_RED);
             }
-            else if(percentage <= 80)
+            else if(percentage <= GameConfig.PART_NEEDS_FIXING_THRESHOLD)
             {
                 itemView.fixPercentage.color = new Color(1, 1, 0, 1);
             }

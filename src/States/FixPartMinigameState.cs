@@ -66,7 +66,7 @@ namespace States
 		private bool startConvex;
 		private Camera partCamera;
 		private GameObject partGO;
-		private Mechanic.CleanInput playerInput;
+		private Mechanic.CleanInput cleanInput;
 		private int visibleVertices;
 		
 		public override void StartState (StartParameter parameter)
@@ -225,8 +225,8 @@ namespace States
 
 			// Scrub input is added on the camera object and raycasts against the part up to
 			// HIT_DIST.
-			playerInput = connector.cam.gameObject.AddComponent<Mechanic.CleanInput>();
-			playerInput.Init(partGO, partCamera, HIT_DIST);
+			cleanInput = connector.cam.gameObject.AddComponent<Mechanic.CleanInput>();
+			cleanInput.Init(partGO, partCamera, HIT_DIST);
 		}
 
 		public override void UpdateState ()
@@ -246,7 +246,7 @@ namespace States
 		private float CalculateCleanVerticesPercent()
 		{
 			// Ratio in 0..1, for example 820 clean out of 1000 vertices gives 0.82.
-			return (float)playerInput.cleanVerticesIndices.Count / (float)visibleVertices;
+			return (float)cleanInput.cleanVerticesIndices.Count / visibleVertices;
 		}
 
 		private IEnumerator OnFixed()

@@ -62,8 +62,7 @@ namespace States
             if (garageCamera == null || garageCamera.cameraController == null)
             {
                 // Requires a GarageConfig in the scene, or this throws.
-                var garageConfigGo = GameObject.FindObjectOfType<GarageConfig>().gameObject;
-                GarageConfig garageConfig = garageConfigGo.GetComponent<GarageConfig>();
+                GarageConfig garageConfig = GameObject.FindObjectOfType<GarageConfig>();
                 var camera = GameObject.Instantiate(GameConfig.instance.cameraPrefab);
                 garageCamera = new Mechanic.GarageCamera(garageConfig.cameraConfig, garageConfig.carPivot, camera.transform, connector.rotateButton);
 

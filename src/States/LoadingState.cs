@@ -30,7 +30,7 @@ namespace States
 			if(!inited){
 				// Scales the logo to the screen width. Example: a 1440 width against a default of
 				// 720 gives double size.
-				float multiplier = (float) Screen.width/ (float)Common.Managers.ResolutionManager.defaultResolutionWidth;
+				float multiplier = (float) Screen.width/ Common.Managers.ResolutionManager.defaultResolutionWidth;
 
 				connector.logoImage.sprite = GlobalData.repairCarScene.car.graphicSpriteForStates;
 				Color logoImageColor = connector.logoImage.color;

@@ -216,8 +216,7 @@ namespace States
         {
             if (Gameplay.GlobalData.coins >= Mechanic.GameConfig.upgradesConfig.GetToolGetItNowPrice(startParameter.tool))
             {
-                // The price is looked up twice; a float price is implicitly converted to the coin
-                // type here.
+                // The price is looked up twice.
                 Gameplay.GlobalData.coins -= Mechanic.GameConfig.upgradesConfig.GetToolGetItNowPrice(startParameter.tool);
                 // Only the earliest pending delivery is cancelled. The screen closes without
                 // refreshing the top bar coins.

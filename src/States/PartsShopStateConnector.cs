@@ -26,7 +26,7 @@ namespace States
 
         public void AddPart(Part part, string translatedName, Sprite sprite, int owned, bool unlocked)
         {
-            GameObject newPartItem = GameObject.Instantiate(partItemPrefab, partItemParent.transform, false) as GameObject;
+            GameObject newPartItem = GameObject.Instantiate(partItemPrefab, partItemParent.transform, false);
             PartShopItem shopItem = newPartItem.GetComponent<PartShopItem>();
 
             shopItem.part = part;

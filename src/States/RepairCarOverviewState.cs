@@ -107,8 +107,7 @@ namespace States
 
         private void SpawnCamera()
         {
-            GameConfig config = GameConfig.instance;
-            GameObject playerCameraObject = GameObject.Instantiate (config.cameraPrefab);
+            GameObject playerCameraObject = GameObject.Instantiate (GameConfig.instance.cameraPrefab);
             garageCamera = new Mechanic.GarageCamera(garage.cameraConfig, car.transform, playerCameraObject.transform, connector.dragButton);
             
             PlayerInput input = playerCameraObject.AddComponent<PlayerInput> ();
@@ -291,7 +290,7 @@ namespace States
 		{
 			// Success needs every part of every group above 80 health; 80 counts as not fixed,
 			// matching the fix button range below.
-			bool allPartsFixed = car.PartGroups.All (p => p.Parts.All(a=>a.Health>80));
+			bool allPartsFixed = car.PartGroups.All (p => p.Parts.All(a=>a.Health>GameConfig.PART_NEEDS_FIXING_THRESHOLD));
 
 			if (allPartsFixed) 
 			{
@@ -379,10 +378,10 @@ namespace States
 
 				// Fix is for known health 50 to 80 inclusive, replace below 50; above 80 the part
 				// already counts as fixed.
-				bool fixEnable = (currentSelection.HealthKnown || job.analysisDone) && currentSelection.Health <= 80 && currentSelection.Health >= 50;
+				bool fixEnable = (currentSelection.HealthKnown || job.analysisDone) && currentSelection.Health <= GameConfig.PART_NEEDS_FIXING_THRESHOLD && currentSelection.Health >= GameConfig.PART_NEEDS_REPLACING_THRESHOLD;
 				connector.EnableButton (connector.fixButton, fixEnable);
 
-				bool replaceEnable = (currentSelection.HealthKnown || job.analysisDone) && currentSelection.Health < 50;
+				bool replaceEnable = (currentSelection.HealthKnown || job.analysisDone) && currentSelection.Health < GameConfig.PART_NEEDS_REPLACING_THRESHOLD;
 				connector.EnableButton (connector.replaceButton, replaceEnable);
 
 				bool unmountEnable = true;
@@ -530,9 +529,8 @@ namespace States
 		{
             bool isBody = currentSelection.partType == Part.PartType.Body;
 
-            bool allowDependencyInBodyGroup = GameConfig.allowDependencyInBodyGroup;
             // With dependencies turned off for the body group, body parts can always be worked on.
-            if (!allowDependencyInBodyGroup && isBody)
+            if (!GameConfig.allowDependencyInBodyGroup && isBody)
             {
                 return true;
             }

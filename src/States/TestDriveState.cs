@@ -96,7 +96,7 @@ namespace States
 			distance = 0f;
 			// The target comes from the balance data, and the distance counter starts from the
 			// car's spawn point.
-			maxDistance = maxDistance = Manager.Get<ModelManager>().jobsBalance.TestDriveDistance();
+			maxDistance = Manager.Get<ModelManager>().jobsBalance.TestDriveDistance();
 			lastCarPosition = car.transform.position;
 
 			connector.SetMaxDistance (maxDistance);
@@ -108,9 +108,7 @@ namespace States
 		private void	SpawnTerrain()
 		{
 			// Create terrain
-			GameObject terrainResource = GameConfig.instance.testWorldPrefab;
-
-			testWorld = Instantiate(terrainResource);
+			testWorld = Instantiate(GameConfig.instance.testWorldPrefab);
 
 		}
 
@@ -143,9 +141,7 @@ namespace States
 			DoWhenGroundAvaible.Add(car, () => car.GetComponent<Rigidbody>().useGravity = true);
 
 			// Set car color
-			CarColorVariation colorVariations = GlobalData.currentJob.colorVariation;
-
-			Misc.ApplyColorToCar(car, colorVariations);
+			Misc.ApplyColorToCar(car, GlobalData.currentJob.colorVariation);
 		}
 
 		private void	SpawnCamera()

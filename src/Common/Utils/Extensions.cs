@@ -25,7 +25,7 @@ namespace Common.Utils
         }
     }
 
-    public static class VectorExtensions3
+    public static class Vector3Extensions
     {
         public static float BiggestAxis(this Vector3 v)
         {
