@@ -162,7 +162,7 @@ namespace Player
             o.AppendLine("clicked " + string.Join(" ", w.Skip(1)) + Now());
         }
 
-        static void Down(SimpleRepeatButton area, int id, Vector2 pos, bool down)
+        static void Pointer(SimpleRepeatButton area, int id, Vector2 pos, bool down)
         {
             var e = new PointerEventData(EventSystem.current) { pointerId = id, position = pos };
             if (down) ((IPointerDownHandler)area).OnPointerDown(e);
@@ -172,14 +172,14 @@ namespace Player
         // A finger put down on the area at where(0), following where(t) over the frames, lifted.
         static void Gesture(SimpleRepeatButton area, int id, Func<float, Vector2> where, int frames)
         {
-            Down(area, id, where(0f), true);
+            Pointer(area, id, where(0f), true);
             Host.SetTouches(new Touch { fingerId = id, position = where(0f), phase = TouchPhase.Began });
             Game.Frames(1);
             for (int i = 1; i <= frames + 1; i++)
             {
                 var p = where(Mathf.Min(1f, (float)i / frames));
                 Host.SetTouches(new Touch { fingerId = id, position = p, phase = i > frames ? TouchPhase.Ended : p == where(0f) ? TouchPhase.Stationary : TouchPhase.Moved });
-                if (i > frames) Down(area, id, p, false);
+                if (i > frames) Pointer(area, id, p, false);
                 Game.Frames(1);
             }
             Host.SetTouches();

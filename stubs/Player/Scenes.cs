@@ -68,15 +68,15 @@ namespace Player
 
         // The part layout both vehicles share: two interchangeable parts a group (object names,
         // part names), the first one mounted; the wheels sit on the brakes.
-        class G { public string group, dep; public Part.PartType type; public string[] names, labels; public Vector3 pos, size; public IT it; public float power; public int price; }
+        class GroupLayout { public string group, dep; public Part.PartType type; public string[] names, labels; public Vector3 pos, size; public IT it; public float power; public int price; }
 
-        static G Grp(string group, Part.PartType type, string names, string labels, Vector3 pos, Vector3 size, int price, IT it = IT.None, float power = 0f, string dep = null)
+        static GroupLayout Group(string group, Part.PartType type, string names, string labels, Vector3 pos, Vector3 size, int price, IT it = IT.None, float power = 0f, string dep = null)
         {
-            return new G { group = group, type = type, names = names.Split(','), labels = labels.Split(','), pos = pos, size = size, price = price, it = it, power = power, dep = dep };
+            return new GroupLayout { group = group, type = type, names = names.Split(','), labels = labels.Split(','), pos = pos, size = size, price = price, it = it, power = power, dep = dep };
         }
 
         static readonly string[] sides = { "FL", "FR", "RL", "RR" };
-        static readonly List<G> layout = Layout();
+        static readonly List<GroupLayout> layout = Layout();
 
         // Where wheel i (FL, FR, RL, RR) sits, at height y.
         static Vector3 WheelAt(int i, float y)
@@ -84,21 +84,21 @@ namespace Player
             return new Vector3(i % 2 == 0 ? -0.95f : 0.95f, y, i < 2 ? 1.3f : -1.3f);
         }
 
-        static List<G> Layout()
+        static List<GroupLayout> Layout()
         {
-            var l = new List<G>
+            var l = new List<GroupLayout>
             {
-                Grp("Seat", Part.PartType.Body, "Seat,SportSeat", "seat,sport seat", new Vector3(-0.35f, 0.65f, -0.2f), Vector3.one * 0.5f, 60),
-                Grp("Door", Part.PartType.Body, "Door,LightDoor", "door,light door", new Vector3(-0.9f, 0.65f, -0.2f), new Vector3(0.08f, 0.5f, 0.9f), 120, IT.Opening),
-                Grp("Engine", Part.PartType.Engine, "Engine,V8Engine", "engine,V8 engine", new Vector3(0f, 0.6f, 1.3f), new Vector3(0.7f, 0.5f, 0.6f), 300, IT.AddMotorPower, 300f),
-                Grp("Exhaust", Part.PartType.ExhaustSystem, "Exhaust,SportExhaust", "exhaust,sport exhaust", new Vector3(0.4f, 0.35f, -1.8f), new Vector3(0.2f, 0.2f, 0.6f), 90, IT.AddMotorPower, 50f),
+                Group("Seat", Part.PartType.Body, "Seat,SportSeat", "seat,sport seat", new Vector3(-0.35f, 0.65f, -0.2f), Vector3.one * 0.5f, 60),
+                Group("Door", Part.PartType.Body, "Door,LightDoor", "door,light door", new Vector3(-0.9f, 0.65f, -0.2f), new Vector3(0.08f, 0.5f, 0.9f), 120, IT.Opening),
+                Group("Engine", Part.PartType.Engine, "Engine,V8Engine", "engine,V8 engine", new Vector3(0f, 0.6f, 1.3f), new Vector3(0.7f, 0.5f, 0.6f), 300, IT.AddMotorPower, 300f),
+                Group("Exhaust", Part.PartType.ExhaustSystem, "Exhaust,SportExhaust", "exhaust,sport exhaust", new Vector3(0.4f, 0.35f, -1.8f), new Vector3(0.2f, 0.2f, 0.6f), 90, IT.AddMotorPower, 50f),
             };
             string[] names = { "front left", "front right", "rear left", "rear right" };
             for (int i = 0; i < 4; i++)
             {
                 var type = Part.PartType.WheelFL + i;
-                l.Add(Grp("Brake" + sides[i], type, "Brake" + sides[i] + ",DiscBrake" + sides[i], names[i] + " brake,disc " + names[i] + " brake", WheelAt(i, 0.85f), new Vector3(0.2f, 0.2f, 0.3f), 70));
-                l.Add(Grp("Wheel" + sides[i], type, "Wheel" + sides[i] + ",AlloyWheel" + sides[i], names[i] + " wheel,alloy " + names[i] + " wheel", WheelAt(i, 0.35f), new Vector3(0.25f, 0.6f, 0.6f), 80, dep: "Brake" + sides[i]));
+                l.Add(Group("Brake" + sides[i], type, "Brake" + sides[i] + ",DiscBrake" + sides[i], names[i] + " brake,disc " + names[i] + " brake", WheelAt(i, 0.85f), new Vector3(0.2f, 0.2f, 0.3f), 70));
+                l.Add(Group("Wheel" + sides[i], type, "Wheel" + sides[i] + ",AlloyWheel" + sides[i], names[i] + " wheel,alloy " + names[i] + " wheel", WheelAt(i, 0.35f), new Vector3(0.25f, 0.6f, 0.6f), 80, dep: "Brake" + sides[i]));
             }
             return l;
         }

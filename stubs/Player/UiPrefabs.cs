@@ -13,7 +13,7 @@ namespace Player
 {
     public static class UiPrefabs
     {
-        public static readonly Assembly Game = typeof(Mechanic.GameConfig).Assembly;
+        public static readonly Assembly GameAssembly = typeof(Mechanic.GameConfig).Assembly;
         public static readonly List<Type> ItemTypes = new List<Type>();
         static readonly Dictionary<Type, GameObject> items = new Dictionary<Type, GameObject>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -23,14 +23,14 @@ namespace Player
         {
             items.Clear();
             ItemTypes.Clear();
-            ItemTypes.AddRange(Game.GetTypes().Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract && t.Name.EndsWith("Item")));
+            ItemTypes.AddRange(GameAssembly.GetTypes().Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract && t.Name.EndsWith("Item")));
             foreach (var t in ItemTypes)
             {
                 var prefab = Host.BuildAsset(() => Build(t, new Vector2(680f, 120f), Vector3.zero));
                 items[t] = prefab;
                 Host.RegisterResource("UI/" + t.Name, prefab);
             }
-            foreach (var t in Game.GetTypes().Where(t => t.IsSubclassOf(typeof(UIConnector)) && !t.IsAbstract).Concat(new[] { typeof(TopBarController) }))
+            foreach (var t in GameAssembly.GetTypes().Where(t => t.IsSubclassOf(typeof(UIConnector)) && !t.IsAbstract).Concat(new[] { typeof(TopBarController) }))
                 Host.RegisterResource("UI/" + t.Name, Host.BuildAsset(() =>
                 {
                     var go = Build(t, new Vector2(Screen.width, Screen.height), new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
@@ -54,7 +54,7 @@ namespace Player
         public static IEnumerable<FieldInfo> Fields(Type t)
         {
             var chain = new List<Type>();
-            for (var b = t; b != null && b.Assembly == Game; b = b.BaseType) chain.Insert(0, b);
+            for (var b = t; b != null && b.Assembly == GameAssembly; b = b.BaseType) chain.Insert(0, b);
             return chain.SelectMany(b => b.GetFields(All | BindingFlags.DeclaredOnly))
                 .Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
         }
@@ -99,13 +99,13 @@ namespace Player
                     if (f.Name.EndsWith("Panel")) panels[FirstWord(f.Name)] = (GameObject)value;
                 }
                 else if (ft == typeof(Sprite)) value = Scenes.BlankSprite(f.Name);
-                else if (typeof(Component).IsAssignableFrom(ft) && (ft.Assembly != Game || ft.Namespace == "GameUI" || ft == typeof(TranslateText)))
+                else if (typeof(Component).IsAssignableFrom(ft) && (ft.Assembly != GameAssembly || ft.Namespace == "GameUI" || ft == typeof(TranslateText)))
                 {
                     // A text named like a panel ("partState", "partDataPanel") shows on that panel.
                     GameObject panel;
                     value = Widget(ft == typeof(Text) && panels.TryGetValue(FirstWord(f.Name), out panel) ? panel : go, f.Name, ft);
                 }
-                else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == Game && !typeof(Delegate).IsAssignableFrom(ft)) value = Activator.CreateInstance(ft);
+                else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == GameAssembly && !typeof(Delegate).IsAssignableFrom(ft)) value = Activator.CreateInstance(ft);
                 if (value == null) continue;
                 f.SetValue(c, value);
                 if (value is Button) buttons[f.Name] = (Button)value;
@@ -165,7 +165,7 @@ namespace Player
         static Component Fill(GameObject go, Type ft)
         {
             var c = go.AddComponent(ft);
-            if (ft.Assembly == Game) Fill(c, go);
+            if (ft.Assembly == GameAssembly) Fill(c, go);
             return c;
         }
 
