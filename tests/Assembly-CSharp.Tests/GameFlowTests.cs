@@ -9,8 +9,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// One test a job of JOBS.md, played from a fresh start with the player's commands.
-public class JobTests
+// The game's screens and features, each played from a fresh start with the player's commands.
+public class GameFlowTests
 {
     // The settings with part prices at 1.25 times, described as the pricing module describes its own.
     class Pricing : PricingModule
@@ -24,7 +24,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job01_TitleThenLoadingThenGarage()
+    public void TitleThenLoadingThenGarage()
     {
         G.Boot();
         Assert.Equal("TitleState", G.Top);
@@ -40,7 +40,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_GarageOrbitsShowsOwnedToolsAdsAndGoesBack()
+    public void GarageOrbitsShowsOwnedToolsAdsAndGoesBack()
     {
         G.Boot();
         DeliveryData.AddDelivery("jack", DateTime.Now.AddSeconds(-1), 1); // due: owned
@@ -76,7 +76,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_JobListDetailsAcceptAndLockedJob()
+    public void JobListDetailsAcceptAndLockedJob()
     {
         G.Veteran();
         G.Run("click play", "click jobs");
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_InspectAreaPartDetailsAndBack()
+    public void InspectAreaPartDetailsAndBack()
     {
         G.Veteran();
         G.Accept(1);
@@ -136,7 +136,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_UnmountOpenCloseAndMountBack()
+    public void UnmountOpenCloseAndMountBack()
     {
         G.Veteran();
         G.Accept(1);
@@ -172,7 +172,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_AnalyseOnePartMakesItsHealthKnown()
+    public void AnalyseOnePartMakesItsHealthKnown()
     {
         G.Veteran();
         G.Accept(1);
@@ -187,7 +187,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_PaidAnalysisListsWeakPartsAfterAnAd()
+    public void PaidAnalysisListsWeakPartsAfterAnAd()
     {
         G.Veteran();
         G.Accept(1);
@@ -211,7 +211,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_TestDriveToTheGoalShowsResults()
+    public void TestDriveToTheGoalShowsResults()
     {
         G.Veteran();
         G.Accept(1); // the bike
@@ -250,7 +250,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_FixAPartByScrubbingIt()
+    public void FixAPartByScrubbingIt()
     {
         G.Veteran();
         G.Accept(2);
@@ -274,7 +274,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_ReplaceAPartOrderedAndGotInstantly()
+    public void ReplaceAPartOrderedAndGotInstantly()
     {
         G.Veteran();
         G.Accept(3); // Door at 44
@@ -300,7 +300,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_SuccessPaysAndScoresThenGarage()
+    public void SuccessPaysAndScoresThenGarage()
     {
         var job = G.FinishToSuccess(20f);
         Assert.Equal("SuccessState", G.Top);
@@ -321,7 +321,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_RunningOutOfTimeFailsTheJob()
+    public void RunningOutOfTimeFailsTheJob()
     {
         G.Veteran();
         G.Accept(1);
@@ -342,7 +342,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_ResignGoesBackUnpaid()
+    public void ResignGoesBackUnpaid()
     {
         G.Veteran();
         G.Accept(1);
@@ -357,7 +357,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_PartsShopOrdersWithLiveCounts()
+    public void PartsShopOrdersWithLiveCounts()
     {
         G.Boot();
         Manager.Get<ModelManager>().pricing = new GameObject("Model").AddComponent<Model>().pricing;
@@ -387,7 +387,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_ToolsShopOrderThenGetItNow()
+    public void ToolsShopOrderThenGetItNow()
     {
         G.Boot();
         G.Run("click play", "click tools");
@@ -413,7 +413,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_DeliveriesArriveAndToolsUnlock()
+    public void DeliveriesArriveAndToolsUnlock()
     {
         G.Veteran();
         G.Run("click play", "click tools", "click button 1", "click order", "wait 0.1");
@@ -433,7 +433,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_BuyAndChooseAGarage()
+    public void BuyAndChooseAGarage()
     {
         G.Boot();
         G.Run("click play", "click changeGarage");
@@ -455,7 +455,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_LeaderboardShowsTheSavedScores()
+    public void LeaderboardShowsTheSavedScores()
     {
         G.FinishToSuccess();
         G.Run("click accept");
@@ -468,7 +468,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_WatchAnAdForCoinsAndGoOn()
+    public void WatchAnAdForCoinsAndGoOn()
     {
         G.Boot();
         G.Run("click play", "click shop", "click button 3");
@@ -486,12 +486,12 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_RateUsWhenDueThenNeverAgainOnceRated()
+    public void RateUsWhenDueThenNeverAgainOnceRated()
     {
         G.FinishToSuccess();
         var rateUs = Manager.Get<ModelManager>().timeBasedRateUs;
         G.Run("click accept");
-        Host.RunFrame(600f); // ten minutes of play in one long frame (Job11: not due before)
+        Host.RunFrame(600f); // ten minutes of play in one long frame (not due before the success screen)
         G.Run("click ok");
         Assert.Equal("RateUsState", G.Top);
         G.Run("click later", "wait 0.1");
@@ -509,7 +509,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job21_TutorialJobPopupsAndPages()
+    public void TutorialJobPopupsAndPages()
     {
         G.Boot();
         G.Accept(1);
@@ -530,7 +530,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job22_PricesComeFromTheSettingsDefaults()
+    public void PricesComeFromTheSettingsDefaults()
     {
         G.Boot(); // one price a module: pricing, upgrades, jobs balance
         Assert.Contains("coins 500", G.Run("click play", "show"));

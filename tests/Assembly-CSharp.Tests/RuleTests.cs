@@ -8,7 +8,7 @@ using States;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on, each test a group of related cases that catch its faults.
+// The rules the game's screens rest on, each test a group of related cases that catch its faults.
 public class RuleTests
 {
     static UpgradesConfig Upgrades { get { return GameConfig.upgradesConfig; } }
@@ -325,7 +325,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Slip_PlatformHidesBelowHalfwayBetweenItsBottomAndCentre()
+    public void DeactivatePlatformWhenUnderGround_HidesBelowHalfwayBetweenItsBottomAndCentre()
     {
         G.Boot();
         var platform = new GameObject("Platform");
@@ -345,7 +345,7 @@ public class RuleTests
     // A selected part is highlighted, and its highlight is undone after the minigame anyway, so
     // the minigame is pushed here as the Fix button pushes it, on parts that are not selected.
     [Fact]
-    public void Slip_SecondPartFixedGetsItsOwnShadersBack()
+    public void FixPartMinigame_SecondPartFixedGetsItsOwnShadersBack()
     {
         G.Veteran();
         G.Accept(1);

@@ -6,8 +6,8 @@ using Player;
 using UnityEngine;
 using Xunit;
 
-// Jobs 23 to 29: parts the game flow does not reach, each run directly in the booted engine.
-public class PartsTests
+// Scripts the game flow does not reach, each run directly in the booted engine.
+public class StandaloneTests
 {
     // A leaf that plays back the statuses it is given, the last one for good, counting its ticks.
     class Leaf : Node
@@ -21,7 +21,7 @@ public class PartsTests
     const Status S = Status.SUCCESS, F = Status.FAILURE, R = Status.RUNNING;
 
     [Fact]
-    public void Job23_BehaviourTreeNodesRunTheirChildrenByTheirRules()
+    public void BehaviourTree_NodesRunTheirChildrenByTheirRules()
     {
         G.Boot();
         Leaf a = new Leaf(S), b = new Leaf(R, F), c = new Leaf(S);
@@ -62,7 +62,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job24_IncrementEnumGivesTheNextValueAndWraps()
+    public void IncrementEnum_GivesTheNextValueAndWraps()
     {
         G.Boot();
         Assert.Equal(Status.FAILURE, IncrementEnum.Increment(Status.SUCCESS));
@@ -71,7 +71,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job25_RenderingSetsSideBySideEachRemovedOnItsCondition()
+    public void CameraRendererSingleton_RenderingSetsSideBySideEachRemovedOnItsCondition()
     {
         G.Boot();
         var tool = GameConfig.upgradesConfig.toolsDetails[0].gameObject;
@@ -100,7 +100,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job26_AvgFPSSmoothsTheFrameRate()
+    public void AvgFPS_SmoothsTheFrameRate()
     {
         G.Boot();
         var fps = AvgFPS.instance;
@@ -113,7 +113,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job27_DeleteParticlesRemovesItsObjectAfterTheDelay()
+    public void DeleteParticles_RemovesItsObjectAfterTheDelay()
     {
         G.Boot();
         var go = new GameObject("Sparks");
@@ -125,7 +125,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job28_CarTuningCameraFreeModeOrbitsAndZoomsWithTheMouse()
+    public void CarTuningCamera_FreeModeOrbitsAndZoomsWithTheMouse()
     {
         G.Boot();
         var target = new GameObject("Target").transform;
@@ -151,7 +151,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Job29_SuspensionMovesTheColliderAndTheRimFollows()
+    public void SuspensionController_MovesTheColliderAndTheRimFollows()
     {
         G.Boot();
         var car = Object.Instantiate(GameConfig.instance.cars[0]);
